@@ -1,0 +1,8 @@
+using Wpf.Ui.Appearance;
+
+namespace RecoveryTools.Core.Property;
+
+public class ApplicationThemeConfig
+{
+    public ApplicationTheme Theme { get; set; }
+}

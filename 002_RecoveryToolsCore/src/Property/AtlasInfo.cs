@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using RecoveryTools.Abstractions.Core;
+
+namespace RecoveryTools.Core.Property;
+
+public class AtlasInfo : IBoardInfo
+{
+    private Dictionary<int, string> _typeFile = new Dictionary<int, string> { { 1, "Рекавери" }, { 2, "Bootloader" }, { 3, "Основная прошивка" } };
+    public int Id { get; init; }
+    public int Revision { get; init; }
+    public string CPU_Id { get; init; }
+    public int Type  { get; init; }
+    public byte Protocol { get; init; }
+    public string Md5BootLoader { get; set; }
+    public short VersionBootLoader { get; set; }
+    public short VersionFirmware { get; set; }
+    public string Md5Firmware { get; set; }
+    public string GetBoardType()
+    {
+        _typeFile.TryGetValue( Type,out var typeName);
+        return typeName;
+    }
+
+    public int GetFirmwareAdress()
+    {
+        return 134762496;
+    }
+
+    public int GetBootLoaderAdress()
+    {
+        return 134217728;
+    }
+
+    public int GetReadDataBootLoaderAddress()
+    {
+        return 134218064;
+    }
+
+    public int GetReadDataFirmwareAddress()
+    {
+        return 134762832;
+    }
+
+    public int GetBoardFirmwareAdress()
+    {
+        return 134762496;
+    }
+
+    public int GetBoardFirmwareLength()
+    {
+        return 256;
+    }
+
+    public int GetOffset()
+    {
+        return 28;
+    }
+
+    public int GetMd5Offset()
+    {
+        return 20;
+    }
+
+    public int GetMd5Length()
+    {
+        return 16;
+    }
+
+    public int GetVersionOffset()
+    {
+        return 32;
+    }
+
+    public int GetMinBootLoaderFileSize()
+    {
+        return 32768;
+    }
+
+    public int GetMaxBootLoaderFileSize()
+    {
+        return 65536;
+    }
+
+    public int GetMinFirmwareFileSize()
+    {
+        return 131072;
+    }
+
+    public int GetMaxFirmwareFileSize()
+    {
+        return 495616;
+    }
+
+    public int GetFileTailToRemove()
+    {
+        return 20;
+    }
+
+    public int GetShortNameOffset()
+    {
+        return 336;
+    }
+
+    public int GetShortNameSize()
+    {
+        return 11;
+    }
+
+    public int GetValidationOffset()
+    {
+        return 364;
+    }
+
+    public int GetFirmwareVersionOffset()
+    {
+        return 368;
+    }
+}

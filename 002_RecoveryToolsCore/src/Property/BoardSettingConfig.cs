@@ -1,0 +1,6 @@
+namespace RecoveryTools.Core.Property;
+
+public class BoardSettingConfig
+{
+    public bool AutoSave = true; 
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace RecoveryTools.Core.Property;
+
+public static class DeviceItems
+{
+    static DeviceItems()
+    {
+        Items = [
+            new RecoveryItem(
+                BoardId: 6,
+                name: "M3 City2L",
+                bootName: "M3CITY2BBIN",
+                bootFormName: "M3CITY2B.BIN",
+                mainName: "M3CITY2 BIN",
+                mainFormName: "M3CITY2.BIN",
+                recovery: "https://firmware.example/download/M3_City2/M3CITY2B.BIN",
+                firmware: "https://firmware.example/download/M3_City2/M3CITY2.BIN"),
+            new RecoveryItem(
+                BoardId: 3,
+                name: "Atlas",
+                bootName: "ATLAS_B BIN",
+                bootFormName: "ATLAS_B.BIN",
+                mainName: "ATLAS   BIN",
+                mainFormName: "ATLAS.BIN",
+                recovery: "https://firmware.example/download/Atlas/ATLAS_B.BIN",
+                firmware: "https://firmware.example/download/Atlas/ATLAS.BIN")
+        ];
+    }
+
+    private static List<RecoveryItem> Items { get; }
+
+    public static RecoveryItem GetItem(int id)
+    {
+        return Items.FirstOrDefault(x => x.BoardId.Equals(id)) ;
+    }
+}
