@@ -31,8 +31,19 @@ public static class DeviceItems
 
     private static List<RecoveryItem> Items { get; }
 
+    /// <summary>
+    /// With RECOVERYTOOLS_SERVER set (e.g. http://127.0.0.1:8080), the download addresses keep
+    /// their paths on that server.
+    /// </summary>
     public static RecoveryItem GetItem(int id)
     {
-        return Items.FirstOrDefault(x => x.BoardId.Equals(id)) ;
+        var item = Items.FirstOrDefault(x => x.BoardId.Equals(id));
+        var server = Environment.GetEnvironmentVariable("RECOVERYTOOLS_SERVER");
+        if (item == null || string.IsNullOrEmpty(server))
+            return item;
+        return item with { recovery = OnServer(item.recovery, server), firmware = OnServer(item.firmware, server) };
     }
+
+    private static string OnServer(string address, string server) =>
+        new Uri(new Uri(server), new Uri(address).PathAndQuery).ToString();
 }

@@ -113,26 +113,7 @@ namespace RecoveryTools.Core.Services
 
         private bool MatchesVidPid(Device d, int vid, int pid)
         {
-            // The VID/PID is parsed from the private "_deviceID" field by reflection; if the field
-            // is absent every device fails to match and nothing ever opens.
-            var field = d.GetType().GetField("_deviceID", BindingFlags.NonPublic | BindingFlags.Instance);
-            if (field == null)
-                return false;
-
-            string deviceId = field.GetValue(d)?.ToString() ?? "";
-
-            // Both patterns need exactly four hex digits after "VID_" and "PID_", e.g. "VID_0483"
-            // gives 0x0483 = 1155.
-            var vidMatch = Regex.Match(deviceId, @"VID_([0-9A-Fa-f]{4})");
-            var pidMatch = Regex.Match(deviceId, @"PID_([0-9A-Fa-f]{4})");
-
-            if (!vidMatch.Success || !pidMatch.Success)
-                return false;
-
-            int deviceVid = Convert.ToInt32(vidMatch.Groups[1].Value, 16);
-            int devicePid = Convert.ToInt32(pidMatch.Groups[1].Value, 16);
-
-            return deviceVid == vid && devicePid == pid;
+            return d is HidDevice hid && hid.VendorID == vid && hid.ProductID == pid;
         }
     }
 }

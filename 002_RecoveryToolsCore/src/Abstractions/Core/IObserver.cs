@@ -1,0 +1,6 @@
+namespace RecoveryTools.Abstractions.Core;
+
+public interface IObserver
+{
+    void Update<T>(T message, object msg);
+}

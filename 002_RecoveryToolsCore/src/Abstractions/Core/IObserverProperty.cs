@@ -1,0 +1,6 @@
+namespace RecoveryTools.Abstractions.Core;
+
+public interface IObserverProperty
+{
+    void UpdateProperty();
+}

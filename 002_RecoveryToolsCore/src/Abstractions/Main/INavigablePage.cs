@@ -1,0 +1,6 @@
+namespace RecoveryTools.Abstractions.Main;
+
+public interface INavigablePage
+{
+    string PageName { get; }
+}

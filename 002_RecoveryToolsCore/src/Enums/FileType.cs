@@ -1,0 +1,8 @@
+namespace RecoveryTools.Core.Enums;
+
+public enum FileType
+{
+    Error,
+    BootLoader,
+    Firmware
+}

@@ -1,0 +1,11 @@
+namespace RecoveryTools.Core.Enums;
+
+/// <summary>
+/// Information, warning, error.
+/// </summary>
+public enum LogTitle
+{
+    I,
+    W,
+    E
+}
