@@ -1,3 +1,4 @@
+using System.Net;
 using Microsoft.Extensions.DependencyInjection;
 using RecoveryTools.Abstractions.Core.Contracts;
 using RecoveryTools.Core.Enums;
@@ -38,5 +39,64 @@ public class LoadFileTests
 
         image[^1] ^= 0xFF;
         Assert.Equal(FileType.Error, Info(image).Type);
+    }
+
+    [Fact]
+    public void ALocalBootloaderIsRecognisedAndAnotherShortNameIsNot()
+    {
+        Assert.Equal(FileType.BootLoader, Info(Images.Create(_layout, 40_000, "M3CITY2BBIN", 5)).Type);
+        Assert.Equal(FileType.Error, Info(Images.Create(_layout, 40_000, "ATLAS_B BIN", 5)).Type);
+    }
+
+    /// <summary>
+    /// Serves the board's images under the paths of its download addresses, on this machine.
+    /// </summary>
+    private async Task<List<FileItem>> FromServer(Dictionary<string, byte[]> files)
+    {
+        using var listener = new HttpListener();
+        var port = Random.Shared.Next(20000, 60000);
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Start();
+        _ = Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                var context = await listener.GetContextAsync();
+                var found = files.TryGetValue(context.Request.Url!.AbsolutePath, out var body);
+                context.Response.StatusCode = found ? 200 : 404;
+                await context.Response.OutputStream.WriteAsync(body ?? []);
+                context.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("RECOVERYTOOLS_SERVER", $"http://127.0.0.1:{port}");
+        return await _services.GetRequiredService<ILoadFile>().GetFilesServerAsync<FileItem>(6);
+    }
+
+    [Fact]
+    public async Task TheServerGivesBothImagesOnlyWhenBothAreValid()
+    {
+        var firmware = Images.Create(_layout, 200_000, "M3CITY2 BIN", 17);
+        var bootloader = Images.Create(_layout, 40_000, "M3CITY2BBIN", 5);
+        var files = new Dictionary<string, byte[]>
+        {
+            ["/download/M3_City2/M3CITY2.BIN"] = firmware,
+            ["/download/M3_City2/M3CITY2B.BIN"] = bootloader
+        };
+
+        var items = await FromServer(files);
+        Assert.Equal([(FileType.Firmware, "M3CITY2.BIN", "17"), (FileType.BootLoader, "M3CITY2B.BIN", "5")],
+            items.Select(i => (i.Type, i.Name, i.Ver)));
+        Assert.Equal(Convert.ToHexStringLower(bootloader[^16..]), items[1].Md5);
+
+        bootloader[^1] ^= 0xFF;
+        Assert.Empty(await FromServer(files));
+    }
+
+    [Fact]
+    public async Task AServerThatDoesNotAnswerGivesNothingAndIsLogged()
+    {
+        Environment.SetEnvironmentVariable("RECOVERYTOOLS_SERVER", "http://127.0.0.1:9");
+        Assert.Empty(await _services.GetRequiredService<ILoadFile>().GetFilesServerAsync<FileItem>(6));
+        Assert.Contains(_recorder.Warnings, w => w.Contains("M3CITY2.BIN"));
     }
 }
