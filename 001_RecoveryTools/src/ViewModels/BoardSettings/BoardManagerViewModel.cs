@@ -125,5 +125,13 @@ namespace RecoveryTools.ViewModels.BoardSettings
             // Each change to IsSave is persisted at once.
             _manager.SaveBoardSetting(value);
         }
+
+        /// <summary>
+        /// No message sent through IObservable is meant for this list: it follows the saved files
+        /// through FilesInvoke and reports through NotifyObservers itself.
+        /// </summary>
+        public void Update<T>(T message, object msg)
+        {
+        }
     }
 }

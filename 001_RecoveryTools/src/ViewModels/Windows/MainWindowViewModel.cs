@@ -348,5 +348,22 @@ namespace RecoveryTools.ViewModels.Windows
                 });
             };
         }
+
+        /// <summary>
+        /// The water heater flag changes the algorithm menu; the development login adds the log
+        /// page to the footer.
+        /// </summary>
+        public void Update<T>(T message, object msg)
+        {
+            switch (message)
+            {
+                case Core.Enums.Message.SendWaterFlag:
+                    UpdateMenu(msg);
+                    break;
+                case Core.Enums.Message.PaneContentUpdate:
+                    Application.Current.Dispatcher.BeginInvoke(AddLogMenu);
+                    break;
+            }
+        }
     }
 }

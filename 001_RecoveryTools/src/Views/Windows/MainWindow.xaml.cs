@@ -241,4 +241,26 @@ public partial class MainWindow : FluentWindow, INavigationWindow, IObserver
         ((NavigationView)RootNavigation.Content).Journal.Clear();
         Navigate(typeof(Pages.SoftwareUpdatePage));
     }
+
+    /// <summary>
+    /// The messages that carry { text, success } are shown as a popup in the form ShowPopup takes:
+    /// { text, _, offset } for a success and { text, offset } for an error.
+    /// </summary>
+    public void Update<T>(T message, object msg)
+    {
+        switch (message)
+        {
+            case Core.Enums.Message.SnackbarMessage:
+            case Core.Enums.Message.Snackbar:
+            case Core.Enums.Message.Confirm:
+            case Core.Enums.Message.NotificationCallActive:
+            case Core.Enums.Message.ErrorDialogControl:
+            case Core.Enums.Message.UpdateStatisticAsync:
+                if (msg is object[] { Length: >= 2 } payload && payload[0] is string text && payload[1] is bool success)
+                {
+                    ShowPopup(success ? [text, null, 100] : [text, 100]);
+                }
+                break;
+        }
+    }
 }

@@ -131,4 +131,15 @@ public partial class TimingSettingsViewModel : SettingsBase, IObserverProperty, 
         _store._settingsDev.algo.timeBlowHeat = result;
         UpdateDev();
     }
+
+    /// <summary>
+    /// Follows the water heater flag of the system settings.
+    /// </summary>
+    public void Update<T>(T message, object msg)
+    {
+        if (message is Core.Enums.Message.SendWaterFlag && msg is bool isWater)
+        {
+            IsWater = isWater;
+        }
+    }
 }

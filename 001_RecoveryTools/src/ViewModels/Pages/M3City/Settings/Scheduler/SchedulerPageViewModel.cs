@@ -93,4 +93,16 @@ public class SchedulerPageViewModel: SettingsBase, IObserverProperty, IObserver,
         _observableProperty.RemoveObserverProperty(this);
         return Task.CompletedTask;
     }
+
+    /// <summary>
+    /// The fan flags and the set-point limits shape every task, so the list is built again from
+    /// the store, which the sender has already updated.
+    /// </summary>
+    public void Update<T>(T message, object msg)
+    {
+        if (message is Message.FanSettingsChanged or Message.UpdateUISetpoint)
+        {
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(UpdateProperty);
+        }
+    }
 }

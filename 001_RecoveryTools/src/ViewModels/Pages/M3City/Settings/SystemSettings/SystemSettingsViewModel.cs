@@ -212,6 +212,17 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.SystemSettings
                 return -1;
             }
         }
+
+        /// <summary>
+        /// The service login (program settings) shows the settings kept for service mode.
+        /// </summary>
+        public void Update<T>(T message, object msg)
+        {
+            if (message is Core.Enums.Message.UpdateHidSharpDevice)
+            {
+                IsGod = true;
+            }
+        }
     }
 
 }
