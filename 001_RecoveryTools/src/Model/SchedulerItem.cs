@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using CommunityToolkit.Mvvm.Input;
 using RecoveryTools.Core.Entities.Base;
 using RecoveryTools.Core.Services;
 using RecoveryTools.Services;

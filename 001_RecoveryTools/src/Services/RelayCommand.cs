@@ -46,4 +46,26 @@ namespace RecoveryTools.Services
             }
         }
     }
+
+    public class RelayCommand : ICommand
+    {
+        private readonly Func<bool>? _canExecute;
+        private readonly Action _execute;
+
+        public RelayCommand(Action execute, Func<bool>? canExecute = null)
+        {
+            _canExecute = canExecute;
+            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
+        }
+
+        public event EventHandler? CanExecuteChanged
+        {
+            add => CommandManager.RequerySuggested += value;
+            remove => CommandManager.RequerySuggested -= value;
+        }
+
+        public bool CanExecute(object? parameter) => _canExecute?.Invoke() ?? true;
+
+        public void Execute(object? parameter) => _execute();
+    }
 }

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RecoveryTools.Models;
 using RecoveryTools.ViewModels.Header;
-using RecoveryTools.Views.Pages.Devices.Phones;
 using RecoveryTools.Views.Windows;
 
 namespace RecoveryTools.Views.Components

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using RecoveryTools.Abstractions.Core;
 using RecoveryTools.Core.Entities;
-using RecoveryTools.Core.Utility;
 using RecoveryTools.ViewModels.Pages.M3City.Settings.Base;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Wpf.Ui.Abstractions.Controls;

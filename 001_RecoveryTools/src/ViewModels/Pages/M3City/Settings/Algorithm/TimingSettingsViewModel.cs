@@ -1,10 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using RecoveryTools.Abstractions.Core;
-using RecoveryTools.Abstractions.Entities;
 using RecoveryTools.Core.Entities;
 using CommunityToolkit.Mvvm.ComponentModel;
-using RecoveryTools.Enums.Core.Application;
 using RecoveryTools.ViewModels.Pages.M3City.Settings.Base;
 using Wpf.Ui.Abstractions.Controls;
 

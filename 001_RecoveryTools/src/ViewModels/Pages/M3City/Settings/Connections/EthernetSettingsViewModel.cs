@@ -6,8 +6,6 @@ using RecoveryTools.Core.Entities;
 using RecoveryTools.Core.Property;
 using System.Diagnostics.CodeAnalysis;
 using System.Buffers.Binary;
-using RecoveryTools.Core.Structures;
-using RecoveryTools.Core.Entities.Messages;
 using RecoveryTools.Helpers;
 using System.Text.RegularExpressions;
 using System.Windows.Input;

@@ -81,7 +81,7 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.SystemSettings
                 int result = 0;
                 if (!IsRegister)
                 {
-                    result = SendPassword(PasswordText);
+                    result = SendPasswordPacket(PasswordText);
                     IsRegister = result == (int)PasswordStausCode.Complite;
                     if (IsRegister)
                     {
@@ -156,7 +156,7 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.SystemSettings
             }
         }
 
-        private int SendPassword(string password)
+        private int SendPasswordPacket(string password)
         {
             var buff = Encoding.UTF8.GetBytes(password);
             var packet = new byte[buff.Length + 1];
