@@ -1,10 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using RecoveryTools.Abstractions.Core;
-using RecoveryTools.Abstractions.Entities;
 using RecoveryTools.Core.Entities;
 using CommunityToolkit.Mvvm.ComponentModel;
-using RecoveryTools.Enums.Core.Application;
 using RecoveryTools.ViewModels.Pages.M3City.Settings.Base;
 using Wpf.Ui.Abstractions.Controls;
 
@@ -130,5 +128,16 @@ public partial class TimingSettingsViewModel : SettingsBase, IObserverProperty, 
             return;
         _store._settingsDev.algo.timeBlowHeat = result;
         UpdateDev();
+    }
+
+    /// <summary>
+    /// Follows the water heater flag of the system settings.
+    /// </summary>
+    public void Update<T>(T message, object msg)
+    {
+        if (message is Core.Enums.Message.SendWaterFlag && msg is bool isWater)
+        {
+            IsWater = isWater;
+        }
     }
 }

@@ -81,7 +81,7 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.SystemSettings
                 int result = 0;
                 if (!IsRegister)
                 {
-                    result = SendPassword(PasswordText);
+                    result = SendPasswordPacket(PasswordText);
                     IsRegister = result == (int)PasswordStausCode.Complite;
                     if (IsRegister)
                     {
@@ -156,7 +156,7 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.SystemSettings
             }
         }
 
-        private int SendPassword(string password)
+        private int SendPasswordPacket(string password)
         {
             var buff = Encoding.UTF8.GetBytes(password);
             var packet = new byte[buff.Length + 1];
@@ -210,6 +210,17 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.SystemSettings
             else
             {
                 return -1;
+            }
+        }
+
+        /// <summary>
+        /// The service login (program settings) shows the settings kept for service mode.
+        /// </summary>
+        public void Update<T>(T message, object msg)
+        {
+            if (message is Core.Enums.Message.UpdateHidSharpDevice)
+            {
+                IsGod = true;
             }
         }
     }
