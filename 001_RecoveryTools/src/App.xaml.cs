@@ -152,13 +152,12 @@ public partial class App
         .Build();
 
     /// <summary>
-    /// The host starts on the UI thread (the main window and the log view model are made there), then
-    /// the saved theme is applied.
+    /// The saved theme is applied, then the host starts on the UI thread (the main window and the log
+    /// view model are made there).
     /// </summary>
     protected override void OnStartup(StartupEventArgs e)
     {
         base.OnStartup(e);
-        _host.Start();
 
         var theme = _host.Services.GetRequiredService<IConfigThemeManager>().LoadThemeConfig();
         if (theme != null)
@@ -166,6 +165,7 @@ public partial class App
             ApplicationThemeManager.Apply(theme.Theme);
             CustomIconHelper.Instance.UpdateProperty(theme.Theme == ApplicationTheme.Light);
         }
+        _host.Start();
     }
 
     protected override void OnExit(ExitEventArgs e)

@@ -135,9 +135,8 @@ public partial class MainWindow : FluentWindow, INavigationWindow, IObserver
     }
 
     /// <summary>
-    /// objs with length 3 or more: objs[0] is a success message, objs[2] is the int offset and
-    /// objs[1] is ignored. Length 2: an error message and its offset. Null or any other length: no
-    /// text, offset 100. Wrong element types throw inside the dispatcher call.
+    /// objs is { text, success }: a success or an error message. Null or any other shape: no
+    /// text. The popup slides in by 100.
     /// </summary>
     public void ShowPopup(object?[] objs)
     {
@@ -165,31 +164,19 @@ public partial class MainWindow : FluentWindow, INavigationWindow, IObserver
                     popup.Opacity = 0;
                     popup.Show();
 
-                    if (objs != null)
+                    if (objs is [string text, bool success, ..])
                     {
-                        switch (objs.Length)
-                        {
-                            case >= 3:
-                                popup.InitSuccessfully((string)objs[0]!);
-                                popup.Popup_Init((int)objs[2]!);
-                                break;
-                            case 2:
-                                popup.InitError((string)objs[0]!);
-                                popup.Popup_Init((int)objs[1]!);
-                                break;
-                            default:
-                                popup.Popup_Init(100);
-                                break;
-                        }
+                        if (success)
+                            popup.InitSuccessfully(text);
+                        else
+                            popup.InitError(text);
                     }
-                    else
-                    {
-                        popup.Popup_Init(100);
-                    }
+                    popup.Popup_Init(100);
 
-                    Owner!.Activated += (_, _) => popup.UpdatePopupPosition();
-                    Owner!.SizeChanged += (_, _) => popup.UpdatePopupPosition();
-                    Owner!.LocationChanged += (_, _) => popup.UpdatePopupPosition();
+                    popup.Owner = this;
+                    Activated += (_, _) => popup.UpdatePopupPosition();
+                    SizeChanged += (_, _) => popup.UpdatePopupPosition();
+                    LocationChanged += (_, _) => popup.UpdatePopupPosition();
                     popup.Closed += handler;
 
                     popup.UpdatePopupPosition();
@@ -243,24 +230,14 @@ public partial class MainWindow : FluentWindow, INavigationWindow, IObserver
     }
 
     /// <summary>
-    /// The messages that carry { text, success } are shown as a popup in the form ShowPopup takes:
-    /// { text, _, offset } for a success and { text, offset } for an error.
+    /// The messages that carry { text, success } are shown as popups.
     /// </summary>
     public void Update<T>(T message, object msg)
     {
-        switch (message)
+        if (message is Core.Enums.Message.SnackbarMessage or Core.Enums.Message.Snackbar or Core.Enums.Message.Confirm
+            or Core.Enums.Message.NotificationCallActive or Core.Enums.Message.ErrorDialogControl or Core.Enums.Message.UpdateStatisticAsync)
         {
-            case Core.Enums.Message.SnackbarMessage:
-            case Core.Enums.Message.Snackbar:
-            case Core.Enums.Message.Confirm:
-            case Core.Enums.Message.NotificationCallActive:
-            case Core.Enums.Message.ErrorDialogControl:
-            case Core.Enums.Message.UpdateStatisticAsync:
-                if (msg is object[] { Length: >= 2 } payload && payload[0] is string text && payload[1] is bool success)
-                {
-                    ShowPopup(success ? [text, null, 100] : [text, 100]);
-                }
-                break;
+            ShowPopup(msg as object[]);
         }
     }
 }
