@@ -127,11 +127,15 @@ namespace RecoveryTools.ViewModels.BoardSettings
         }
 
         /// <summary>
-        /// No message sent through IObservable is meant for this list: it follows the saved files
-        /// through FilesInvoke and reports through NotifyObservers itself.
+        /// With auto-save on, each set of settings written to the board (the settings pages report
+        /// it with SnackbarMessage) is kept as a configuration named after the time.
         /// </summary>
         public void Update<T>(T message, object msg)
         {
+            if (message is Message.SnackbarMessage && msg is object[] { Length: >= 2 } payload && payload[1] is true && IsSave)
+            {
+                _manager.SaveBoardFileConfig($"Автосохранение {DateTime.Now:yyyy-MM-dd HH-mm-ss}");
+            }
         }
     }
 }

@@ -39,17 +39,17 @@ public partial class ApplicationLogsViewModel : ObservableObject, IApplicationLo
 
     public void AddInformationLog(string log, string component = "")
     {
-        InsertLog(new ApplicationLogItem(LogTitle.I, log, component));
+        InsertLog(new ApplicationLogItem(LogTitle.I, component, log));
     }
 
     public void AddWarningLog(string log, string component = "")
     {
-        InsertLog(new ApplicationLogItem(LogTitle.W, log, component));
+        InsertLog(new ApplicationLogItem(LogTitle.W, component, log));
     }
 
     public void AddErrorLog(string log, string component = "")
     {
-        InsertLog(new ApplicationLogItem(LogTitle.E, log, component));
+        InsertLog(new ApplicationLogItem(LogTitle.E, component, log));
     }
 
     [RelayCommand]

@@ -3,10 +3,13 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using RecoveryTools.Abstractions.Core;
 using RecoveryTools.Core.Entities;
+using RecoveryTools.Core.Entities.Structs;
 using RecoveryTools.Core.Enums;
+using RecoveryTools.Core.Helpers;
 using RecoveryTools.Core.Property;
 using RecoveryTools.Core.Services;
 using RecoveryTools.Model;
+using RecoveryTools.Services;
 using RecoveryTools.ViewModels.Pages.M3City.Settings.Base;
 using RecoveryTools.Views.Pages.M3City.Scheduler;
 using Wpf.Ui;
@@ -44,6 +47,16 @@ public class SchedulerPageViewModel: SettingsBase, IObserverProperty, IObserver,
         // Registered as a general observer once, at construction. The property observer is added
         // and removed with navigation instead.
         _observable.AddObserver(this);
+        // The page's send button writes the scheduler block, not the settings block.
+        SendStructCommand = new RelayCommand(SendScheduler);
+        SchedulerService.Instance.ErrorProperty = text => _observable.NotifyObservers(Message.Confirm, new object[] { text, false });
+    }
+
+    private void SendScheduler()
+    {
+        var reply = _hidSharp.SendPacketAsync(BoardEntitiesHandlerHelper.Serialize(SchedulerService.Instance.Scheduler, (byte)DeviceCmd.SendScheduler), 350);
+        var success = reply.Length > 1 && reply[1] == 0;
+        _observable.NotifyObservers(Message.SnackbarMessage, success ? "Данные успешно обновлены" : "Ошибка обновления данных", success);
     }
     
     public void UpdateProperty()
@@ -83,6 +96,11 @@ public class SchedulerPageViewModel: SettingsBase, IObserverProperty, IObserver,
         // UpdateDev runs before UpdateProperty, so the items are built from the device settings
         // just refreshed.
         _observableProperty.AddObserverProperty(this);
+        var scheduler = _reader.ReadSettings<scheduler_t>((byte)DeviceCmd.ReciveScheduler);
+        if (scheduler.data != null)
+        {
+            SchedulerService.Instance.Scheduler = scheduler;
+        }
         UpdateDev();
         UpdateProperty();
         return Task.CompletedTask;
