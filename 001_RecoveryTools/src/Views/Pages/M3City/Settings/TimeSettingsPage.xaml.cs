@@ -19,5 +19,22 @@ public partial class TimeSettingsPage : Page, INavigableView<TimeSettingsViewMod
         DataContext = this;
 
         InitializeComponent();
+
+        // The view model's OpenDataPickerCommand opens the calendar through this. The selection is
+        // cleared first (the view model ignores a change raised while opening), so picking the same
+        // day as last time still raises SelectedDateChanged.
+        ViewModel.OpenDataPickerInvoke = () =>
+        {
+            DatePicker.SelectedDate = null;
+            DatePicker.IsDropDownOpen = true;
+        };
+    }
+
+    /// <summary>
+    /// A picked date goes to the view model, which then opens the hour and minute lists.
+    /// </summary>
+    private void DatePicker_OnSelectedDateChanged(object? sender, SelectionChangedEventArgs e)
+    {
+        ViewModel.ChangeTimeDataPicker(DatePicker.SelectedDate);
     }
 }
