@@ -19,5 +19,17 @@ public partial class SoftwareUpdatePage : Page, INavigableView<SoftwareUpdateVie
         DataContext = this;
 
         InitializeComponent();
+
+        // The selector chooses a template only for new content, so it is set again when IsServer
+        // changes to have the server or local template chosen anew.
+        var selector = UpdateContent.ContentTemplateSelector;
+        vm.PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName == nameof(SoftwareUpdateViewModel.IsServer))
+            {
+                UpdateContent.ContentTemplateSelector = null;
+                UpdateContent.ContentTemplateSelector = selector;
+            }
+        };
     }
 }
