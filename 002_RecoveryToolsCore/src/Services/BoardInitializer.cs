@@ -107,8 +107,9 @@ namespace RecoveryTools.Core.Services
         private bool TryRead<T>(byte command, int timeout, out T value)
         {
             var reply = _awaiter.SendAndWaitAsync([command], timeout);
-            value = reply.Length > Marshal.SizeOf<T>() ? BoardEntitiesHandlerHelper.Deserialize<T>(reply) : default!;
-            return reply.Length > Marshal.SizeOf<T>();
+            bool whole = reply.Length > Marshal.SizeOf<T>();
+            value = whole ? BoardEntitiesHandlerHelper.Deserialize<T>(reply) : default!;
+            return whole;
         }
 
         private void ReadStateLoop(CancellationToken token)

@@ -34,7 +34,8 @@ public partial class SelectedTimePopup : UserControl
     /// </summary>
     public void TimeSpanDockPanel_LayoutUpdated(object sender, EventArgs e)
     {
-        // LayoutUpdated reaches every handler after any layout, also while this control is in no shown window, where PointToScreen throws.
+        // LayoutUpdated reaches every handler after any layout, also while this control is in no
+        // shown window, where PointToScreen throws.
         if (PresentationSource.FromVisual(this) == null) return;
 
         // появление popup под кнопкой
