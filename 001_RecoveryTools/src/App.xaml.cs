@@ -165,6 +165,8 @@ public partial class App
             ApplicationThemeManager.Apply(theme.Theme);
             CustomIconHelper.Instance.UpdateProperty(theme.Theme == ApplicationTheme.Light);
         }
+        // Made at the start so auto-save keeps each written configuration before its page is shown.
+        _host.Services.GetRequiredService<BoardManagerViewModel>();
         _host.Start();
     }
 

@@ -20,10 +20,10 @@ public class ConfigTests(BoardFixture rig) : IObserverProperty
     {
         var manager = rig.Get<IConfigBoardManager>();
         var store = rig.Get<SettingsStore>();
-        int changes = 0;
-        manager.FilesInvoke += () => changes++;
         foreach (var name in manager.GetBoardSaving())
             manager.DeleteBoardConfig(name);
+        int changes = 0;
+        manager.FilesInvoke += () => changes++;
 
         store._settingsDev.mbRtuAddr = 7;
         Assert.True(manager.SaveBoardFileConfig("first"));
@@ -35,7 +35,7 @@ public class ConfigTests(BoardFixture rig) : IObserverProperty
         Assert.True(manager.RenameBoardConfig("first", newName: "third"));
         manager.DeleteBoardConfig("second");
         Assert.Equal(["third"], manager.GetBoardSaving());
-        Assert.Equal(5, changes);
+        Assert.Equal(4, changes);
 
         rig.Get<IObservableProperty>().AddObserverProperty(this);
         try

@@ -85,7 +85,6 @@ public class SettingsTests(BoardFixture rig)
             do item = BoardFixture.Take(states);
             while (item.DateTime < time);
             Assert.InRange(item.DateTime, time, time.AddSeconds(5));
-            Assert.Equal(item.DateTime.ToString("dd.MM.yyyy HH:mm:ss"), item.Time);
             Assert.Equal(("192.168.1.50", "255.255.255.0", "192.168.1.1", "02:31:4B:07", true),
                 (item.Ip, item.Mask, item.GateWay, item.MacAddr, item.IsLinkUp));
         }

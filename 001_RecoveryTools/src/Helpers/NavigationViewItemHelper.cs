@@ -8,6 +8,7 @@ using RecoveryTools.Views.Pages.M3City.Accidents;
 using RecoveryTools.Views.Pages.M3City.Algorithm;
 using RecoveryTools.Views.Pages.M3City.Connections;
 using RecoveryTools.Views.Pages.M3City.Settings;
+using RecoveryTools.Views.Pages.M3City.Settings.SettingsItem;
 using RecoveryTools.Views.Pages.M3City.SystemSetting;
 using RecoveryTools.Views.Pages.M3City.WebInterface;
 using Wpf.Ui.Abstractions.Controls;
@@ -103,6 +104,10 @@ public static class NavigationViewItemHelper
                     CreateNavigationViewItem(
                         content: TimeSettingsPage.NamePage,
                         targetPageType: typeof(TimeSettingsPage),
+                        metadata: null),
+                    CreateNavigationViewItem(
+                        content: ControllerModePage.NamePage,
+                        targetPageType: typeof(ControllerModePage),
                         metadata: null)
                 ]
             ),

@@ -1,7 +1,5 @@
 using HidSharp;
 using RecoveryTools.Abstractions.Core;
-using System.Reflection;
-using System.Text.RegularExpressions;
 
 namespace RecoveryTools.Core.Services
 {

@@ -15,7 +15,7 @@ namespace RecoveryTools.ViewModels.BoardSettings
         private readonly IObservable _observable;
 
         [ObservableProperty]
-        public string _saveName;
+        public string _saveName = "";
 
         [ObservableProperty]
         public ObservableCollection<BoardItem> _boardName = [];

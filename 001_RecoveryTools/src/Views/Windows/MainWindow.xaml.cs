@@ -182,6 +182,7 @@ public partial class MainWindow : FluentWindow, INavigationWindow, IObserver
                     popup.UpdatePopupPosition();
 
                     popup.Topmost = true;
+                    popup.Opacity = 1;
                     popup.Show();
                 });
 

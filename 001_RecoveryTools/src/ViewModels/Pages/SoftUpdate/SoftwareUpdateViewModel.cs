@@ -195,7 +195,7 @@ public partial class SoftwareUpdateViewModel : ObservableObject
         if (board == null || _main.IsFlashed)
             return;
 
-        int address = item.File.Type == FileType.BootLoader ? board.GetBootLoaderAdress() : board.GetBoardFirmwareAdress();
+        int address = item.File.Type == FileType.BootLoader ? board.GetBootLoaderAdress() : board.GetFirmwareAdress();
 
         _main.IsFlashed = true;
         IsLocalFileDrop = false;
