@@ -19,6 +19,7 @@ public class ConnectionTests(BoardFixture rig)
         var block = rig.Replug(board);
         var info = rig.Get<BoardInfo>();
         var reader = rig.Get<IReader>();
+        Assert.False(CRCHelper.IsValidCRC([.. block[..^1], (byte)~block[^1]], info, reader));
         Assert.True(CRCHelper.IsValidCRC(block, info, reader));
         var m3 = Assert.IsType<M3CityInfo>(info.GetBoard());
         Assert.Equal(Convert.ToHexString(board.CpuId), m3.CPU_Id);
@@ -33,6 +34,16 @@ public class ConnectionTests(BoardFixture rig)
         Assert.False(reader.InitialBoardInfo(m3.GetBootLoaderAdress(), m3.GetReadDataBootLoaderAddress(), m3.GetBoardFirmwareLength(),
             m3.GetOffset(), m3.GetMinBootLoaderFileSize(), m3.GetMaxBootLoaderFileSize(), m3.GetMd5Offset(), m3.GetMd5Length(),
             m3.GetVersionOffset(), out _, out _));
+    }
+
+    [Fact]
+    public void InitialisingWhileNoBoardIsConnectedFails()
+    {
+        rig.Devices.Unplug();
+        BoardFixture.Take(rig.Closed);
+        Assert.False(rig.Get<IHidSharpFacade>().InitializeBoardAsync(100).Item1);
+        rig.Devices.Plug(rig.Board);
+        BoardFixture.Take(rig.Identified);
     }
 
     [Fact]

@@ -48,6 +48,17 @@ public class LoadFileTests
         Assert.Equal(FileType.Error, Info(Images.Create(_layout, 40_000, "ATLAS_B BIN", 5)).Type);
     }
 
+    [Fact]
+    public void AFileOpenElsewhereIsReadAndAnUnknownBoardGetsAnError()
+    {
+        var path = Path.GetTempFileName();
+        File.WriteAllBytes(path, Images.Create(_layout, 40_000, "M3CITY2BBIN", 5));
+        var load = _services.GetRequiredService<ILoadFile>();
+        using (File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            Assert.Equal(FileType.BootLoader, load.GetInfoFileString<FileItem>(path, 6).Type);
+        Assert.Equal(FileType.Error, load.GetInfoFileString<FileItem>(path, 99).Type);
+    }
+
     /// <summary>
     /// Serves the board's images under the paths of its download addresses, on this machine.
     /// </summary>

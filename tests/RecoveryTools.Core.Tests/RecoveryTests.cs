@@ -29,6 +29,7 @@ public class RecoveryTests(BoardFixture rig)
         Assert.True(rig.Get<IRecovery>().RecoveryStart(image, m3.GetBootLoaderAdress(), (p, erase) => progress.Enqueue((p, erase))));
 
         Assert.Equal(image, board.Memory[m3.GetBootLoaderAdress()..][..image.Length]);
+        Assert.All(board.Memory[(m3.GetBootLoaderAdress() + image.Length)..][..256], b => Assert.Equal(0xFF, b));
         Assert.Contains((100, false), progress);
         Assert.True(rig.Get<IReader>().InitialBoardInfo(m3.GetBootLoaderAdress(), m3.GetReadDataBootLoaderAddress(), m3.GetBoardFirmwareLength(),
             m3.GetOffset(), m3.GetMinBootLoaderFileSize(), m3.GetMaxBootLoaderFileSize(), m3.GetMd5Offset(), m3.GetMd5Length(),

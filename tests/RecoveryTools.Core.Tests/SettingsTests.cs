@@ -41,6 +41,31 @@ public class SettingsTests(BoardFixture rig)
     }
 
     [Fact]
+    public void AShortReplyIsNotReadAsSettings()
+    {
+        rig.Replug(new Board());
+        Assert.Null(rig.Get<IReader>().ReadSettings<devSettings_t>(0x7F).location);
+    }
+
+    [Fact]
+    public void AStatusFieldIsSentAtItsPlaceAndItsTextStaysInItsField()
+    {
+        var sent = new List<(ushort, ushort)>();
+        Func<byte[], ushort, ushort, int> send = (_, at, length) => { sent.Add((at, length)); return 1; };
+        devState.SendData += send;
+        try
+        {
+            devState.ipAddr = 0x0101A8C0;
+            devState.tunState_t.metricAddr = new string('Ж', 60);
+        }
+        finally
+        {
+            devState.SendData -= send;
+        }
+        Assert.Equal([(48, 4), (97, 91)], sent);
+    }
+
+    [Fact]
     public void SystemSettingsThePasswordAndTheFactoryReset()
     {
         rig.Replug(new Board());

@@ -13,7 +13,9 @@ public static class BoardEntitiesHandlerHelper
             throw new ArgumentNullException(nameof(inputBuffer));
 
         int structSize = Marshal.SizeOf(typeof(T));
-        
+        if (inputBuffer.Length < structSize + 1)
+            throw new ArgumentException(nameof(inputBuffer));
+
         GCHandle handle = GCHandle.Alloc(inputBuffer, GCHandleType.Pinned);
         try
         {

@@ -13,7 +13,7 @@ public static class BuildPacketHelper
         buffer[2] = (byte) (address >> 8);
         buffer[3] = (byte) (address >> 16);
         buffer[4] = (byte) chunkSize;
-        Array.Copy(data, chunkSize, buffer, PACKET_SIZE - MAX_CHUNK_SIZE, dataOffset);
+        Array.Copy(data, dataOffset, buffer, PACKET_SIZE - MAX_CHUNK_SIZE, chunkSize);
 
         return buffer;
     }

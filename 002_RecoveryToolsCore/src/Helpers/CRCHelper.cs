@@ -55,7 +55,9 @@ public static class CRCHelper
         var prelastByte = buffer[buffer.Length - 3];
         var secondlastByte = buffer[buffer.Length - 2];
         var firstlastByte = buffer[buffer.Length - 1];
-        
+        if (crc != (uint)(lastByte | prelastByte << 8 | secondlastByte << 16 | firstlastByte << 24))
+            return false;
+
         board.SetBoard(buffer);
 
         return true;

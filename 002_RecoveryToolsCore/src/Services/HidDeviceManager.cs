@@ -42,7 +42,8 @@ namespace RecoveryTools.Core.Services
 
 
                 _cts = new CancellationTokenSource();
-                Task.Run(() => WatchLoop()); // Запускаем воркер в отдельном потоке
+                var token = _cts.Token;
+                Task.Run(() => WatchLoop(token)); // Запускаем воркер в отдельном потоке
             }
         }
 
@@ -65,11 +66,11 @@ namespace RecoveryTools.Core.Services
             }
         }
 
-        private void WatchLoop()
+        private void WatchLoop(CancellationToken token)
         {
             // Once a device is open the loop exits, so a later disconnect is only noticed through
             // Stop, not here.
-            while (!_isStopping)
+            while (!_isStopping && !token.IsCancellationRequested)
             {
                 try
                 {

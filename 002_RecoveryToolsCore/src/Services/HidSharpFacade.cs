@@ -60,6 +60,7 @@ namespace RecoveryTools.Core.Services
                 // throws.
                 _cts!.Cancel();
                 _cts!.Dispose();
+                _cts = null;
             };
         }
         /// <summary>
@@ -93,8 +94,8 @@ namespace RecoveryTools.Core.Services
         }
         public (bool, byte[]) InitializeBoardAsync(int timeout, bool fullInit = true)
         {
-            // Only valid after a connect has created _cts.
-            return _initializer.InitializeAsync(timeout, _cts!.Token, fullInit);
+            // With no board connected the token is already cancelled, so the initializer fails.
+            return _initializer.InitializeAsync(timeout, _cts?.Token ?? new CancellationToken(true), fullInit);
         }
 
         public void SendPacket(byte[] data)

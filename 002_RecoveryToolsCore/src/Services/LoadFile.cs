@@ -73,7 +73,7 @@ namespace RecoveryTools.Core.Services
             var board = _provider.GetRequiredService<BoardInfo>().GetBoard();
 
             // The whole file is read into memory; the (int) cast caps the size at int.MaxValue.
-            using var reader = new BinaryReader(File.Open(filePath, FileMode.Open));
+            using var reader = new BinaryReader(File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
             byte[] file = reader.ReadBytes((int)reader.BaseStream.Length);
             var itemConfig = DeviceItems.GetItem(DeviceId);
 
@@ -103,12 +103,12 @@ namespace RecoveryTools.Core.Services
 
             // The bootloader name is tested before the firmware name, so a file matching both is
             // classed as bootloader.
-            if (itemConfig.bootName == fShortName)
+            if (itemConfig?.bootName == fShortName)
             {
                 var (btName, btVer) = GetFileInfo(file, itemConfig.bootFormName, board.GetFirmwareVersionOffset());
                 return (T)(object)new FileItem { Type = FileType.BootLoader, Name = btName, Ver = btVer, Md5 = Md5Helper.FormatMd5(fileMd5), File = file };
             }
-            else if (itemConfig.mainName == fShortName)
+            else if (itemConfig?.mainName == fShortName)
             {
                 var (fName, fVer) = GetFileInfo(file, itemConfig.mainFormName, board.GetFirmwareVersionOffset());
                 return (T)(object)new FileItem { Type = FileType.Firmware, Name = fName, Ver = fVer, Md5 = Md5Helper.FormatMd5(fileMd5), File = file };

@@ -185,9 +185,9 @@ namespace RecoveryTools.Core.Services
                 // The lower bound is exclusive and the upper inclusive.
                 if (fileLength > minFileLength && fileLength <= maxFileLength)
                 {
-                    ReadMD5(address, (int)(fileLength - md5offset), out byte[] buff1);
-                    ReadData(address + (int)(fileLength - md5size), md5size, out byte[] buff2);
-                    if (buff1.SequenceEqual(buff2))
+                    int md5Result = ReadMD5(address, (int)(fileLength - md5offset), out byte[] buff1);
+                    int tailResult = ReadData(address + (int)(fileLength - md5size), md5size, out byte[] buff2);
+                    if (md5Result == 0 && tailResult == 0 && buff1.SequenceEqual(buff2))
                     {
                         fileMd5 = BitConverter.ToString(buff2).Replace("-", "").ToLower();
                         version = ExtractValue.GetShortValue(buff, shortnameOffset);

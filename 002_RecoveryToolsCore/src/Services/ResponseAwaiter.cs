@@ -37,9 +37,8 @@ namespace RecoveryTools.Core.Services
             {
                 byte requestId = data[0];
 
-                // A new event per request, so a late reply to an earlier timed-out request cannot
-                // wake this one.
-                var waiter = new AutoResetEvent(false);
+                // A new event per request, released and unregistered when the request ends.
+                using var waiter = new AutoResetEvent(false);
                 _responseWaiters[requestId] = waiter;
 
                 _transceiver.SendRaw(BuildPacketHelper.PrependLength(data));
@@ -58,6 +57,7 @@ namespace RecoveryTools.Core.Services
                 // Clears any reply that came in after a timeout so the next request with the same
                 // id does not pick it up.
                 _responses.TryRemove(data[0], out _);
+                _responseWaiters.TryRemove(data[0], out _);
                 _semaphore.Release();
             }
             return [];

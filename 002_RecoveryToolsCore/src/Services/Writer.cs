@@ -30,7 +30,7 @@ public class Writer : IWriter
             int chunkSize = length > MAX_CHUNK_SIZE ? MAX_CHUNK_SIZE : length;
 
             byte[] buf1 =
-                BuildPacketHelper.BuildWritePacket(address, chunkOffset, data, chunkSize, PACKET_SIZE, MAX_CHUNK_SIZE);
+                BuildPacketHelper.BuildWritePacket(address, chunkSize, data, chunkOffset, PACKET_SIZE, MAX_CHUNK_SIZE);
             byte[] res =BuildPacketHelper.BuildReadPacket(address,chunkSize);
             try
             {

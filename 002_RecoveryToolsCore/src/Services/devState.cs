@@ -27,7 +27,7 @@ public class devState {
         // With several subscribers, the multicast call returns only the last handler's result, and
         // that result alone decides whether the local copy is updated.
         if (SendData != null) {
-            if (SendData(bytes, 0, (ushort)bytes.Length) == 0) {
+            if (SendData(bytes, (ushort)offset, (ushort)bytes.Length) == 0) {
                 // The bytes land at the field's own position in the block. For example, ipAddr
                 // writes 4 bytes at offsets 48..51.
                 Array.Copy(bytes, 0, data, offset, bytes.Length);
@@ -435,9 +435,10 @@ public class devState {
                 return Encoding.UTF8.GetString(data.AsSpan(_offset + 13, length));
             }
             set {
-                // The cut is made in characters, not bytes, before UTF-8 encoding. A 90-character
+                // The cut keeps at most 90 UTF-8 bytes, whole characters only. A 90-character
                 // ASCII string becomes 91 bytes with the terminator.
                 string truncated = value.Length > 90 ? value.Substring(0, 90) : value;
+                while (Encoding.UTF8.GetByteCount(truncated) > 90) truncated = truncated[..^1];
 
                 // The trailing zero marks the end for the getter, so shorter text hides whatever
                 // older bytes follow.
