@@ -10,9 +10,9 @@ public class BooleanAndToVisibilityFanParametersConverter : IMultiValueConverter
 {
     public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
     {
-        // Fewer than three values, e.g. while bindings are still loading, show the element by
-        // default.
-        if (values.Length < 3)
+        // Fewer than three values, or one not yet a bool, e.g. while bindings are still loading,
+        // show the element by default.
+        if (values.Length < 3 || values[0] is not bool || values[1] is not bool || values[2] is not bool)
             return Visibility.Visible;
 
         // первый bool может быть не нужен — он всегда true

@@ -83,8 +83,8 @@ public class DependencyObjectHelper
 
             // The visual parent is preferred, and the logical parent is used only when there is
             // none. VisualTreeHelper.GetParent throws for elements that are not Visual or
-            // Visual3D, so every step must land on one.
-            DependencyObject? visualParent = VisualTreeHelper.GetParent(parent);
+            // Visual3D, so content elements such as a Run go to their logical parent.
+            DependencyObject? visualParent = parent is Visual or System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent(parent) : null;
 
             // Если родительский элемент найден через VisualTreeHelper, продолжаем поиск через него.
             if (visualParent != null)

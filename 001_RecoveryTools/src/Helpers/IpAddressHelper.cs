@@ -166,7 +166,7 @@ public class IpAddressHelper
 
         /// <summary>
         /// Handles Back and Delete, with or without a selection. Other keys go through the same
-        /// steps and only normalize the text.
+        /// steps, leave the selected text alone and only normalize the text.
         /// </summary>
         public static (string NewText, int NewCaretPosition) ProcessKeyDown(
             string text,
@@ -181,7 +181,7 @@ public class IpAddressHelper
             }
 
             // Если выделен весь текст, сбрасываем на "0.0.0.0"
-            if (selectionLength == text.Length)
+            if (selectionLength == text.Length && (key == Key.Back || key == Key.Delete))
             {
                 // Selecting all the text resets the address and puts the caret at the start.
                 return ("0.0.0.0", 0);
@@ -203,7 +203,7 @@ public class IpAddressHelper
             }
 
             // **Обработка выделения текста**
-            if (selectionLength > 0)
+            if (selectionLength > 0 && (key == Key.Back || key == Key.Delete))
             {
                 int startBlock = 0, endBlock = 0;
 
@@ -269,7 +269,9 @@ public class IpAddressHelper
                     for (var i = 0; i < 4; i++)
                     {
                         var blockEnd = startIndices[i] + parts[i].Length;
-                        if (selectionStart <= blockEnd)
+                        // Strict <, so the block after the dot is found and the step back lands
+                        // on the block that ends at the dot.
+                        if (selectionStart < blockEnd)
                         {
                             blockIndex = i;
                             break;
@@ -355,6 +357,7 @@ public class IpAddressHelper
                         {
                             blockIndex++;
                             selectionStart = startIndices[blockIndex];
+                            block = parts[blockIndex];
                         }
                     }
                     else
@@ -413,8 +416,9 @@ public class IpAddressHelper
             // Вычисляем новую позицию каретки
             var newCaretPositionFinal = startIndices[blockIndex] + blockPosition;
 
-            // Если каретка попадает на точку, смещаем её на следующий блок
-            if (newCaretPositionFinal < resultText.Length && resultText[newCaretPositionFinal] == '.')
+            // Если каретка попадает на точку, смещаем её на следующий блок. After Back it stays at
+            // the end of the edited block, so the next digit typed goes there.
+            if (key == Key.Delete && newCaretPositionFinal < resultText.Length && resultText[newCaretPositionFinal] == '.')
             {
                 newCaretPositionFinal++;
             }

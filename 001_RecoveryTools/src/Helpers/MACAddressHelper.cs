@@ -21,6 +21,8 @@ public class MacAddressHelper
         }
         else
         {
+            // A caret on the separator writes into the character after it.
+            if (caretIndex == 2) caretIndex++;
             charArray[caretIndex] = char.ToUpper(inputChar);
             caretIndex++;
             if (caretIndex == 2)

@@ -112,9 +112,9 @@ public class SchedulerItem : NotifyBase
             // then ignored.
             var modeOff = SchedulerService.Instance.Tasks[Index].power ? ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).mode : 2;
             
-            // The getter also marks the resolved option as selected, so reading it changes
-            // OptionsMode.
-            OptionsMode[modeOff].IsSelected = true;
+            // The getter also marks the resolved option as the only selected one, so reading it
+            // changes OptionsMode.
+            foreach (var option in OptionsMode) option.IsSelected = option.Index == modeOff;
             return OptionsMode[modeOff];
         }
         set
@@ -175,10 +175,9 @@ public class SchedulerItem : NotifyBase
         }
         set
         {
-            // The check compares the raw stored byte with the incoming value, which is a level
-            // when IsValuePercent is false. A level equal to the stored byte, such as 1 against 1,
-            // is then skipped.
-            if(((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).fan == value)
+            // The check compares the shown value, a level when IsValuePercent is false, with the
+            // incoming one.
+            if(FanSpeedSelectedItem == value)
                 return;
             
             if(IsValuePercent)
@@ -198,7 +197,7 @@ public class SchedulerItem : NotifyBase
         }
         set
         {
-            if(((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).fan2 == value)
+            if(Fan2SpeedSelectedItem == value)
                 return;
             
             if(IsValuePercent)
@@ -394,9 +393,9 @@ public class SchedulerItem : NotifyBase
             OptionTemp.Add(i);
         }
 
-        // A stored temperature on or beyond either bound is reset through -1; the bounds
-        // themselves count as out of range because the comparison is inclusive.
-        if (OptionTempSelectedItem <= minTemp || OptionTempSelectedItem >= maxTemp)
+        // A stored temperature beyond either bound is reset through -1; the bounds themselves are
+        // offered and kept.
+        if (OptionTempSelectedItem < minTemp || OptionTempSelectedItem > maxTemp)
         {
             OptionTempSelectedItem = -1;
         }

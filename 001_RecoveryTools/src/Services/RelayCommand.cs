@@ -37,11 +37,15 @@ namespace RecoveryTools.Services
 
         public void Execute(object? parameter)
         {
-            // A parameter that is not a T is silently ignored.
+            // A parameter that is not a T is silently ignored; null reaches the action where
+            // CanExecute accepts it.
             switch (parameter)
             {
                 case T t:
                     this._execute(t);
+                    break;
+                case null when default(T) == null && this._canExecute == null:
+                    this._execute(default!);
                     break;
             }
         }

@@ -89,8 +89,8 @@ namespace RecoveryTools.Converts.Size
                     return headerWidth;
                 }
                 default:
-                    // An unknown parameter returns a boxed int 14, not a double.
-                    return LayoutDefaults.NavigationDefaultWidth;
+                    // An unknown parameter returns the default width, 14.
+                    return (double)LayoutDefaults.NavigationDefaultWidth;
             }
         }
 

@@ -30,6 +30,7 @@ public partial class BoxSettingsControl
         // Template parts and the host window exist only after load, so lookup and wiring wait for
         // Loaded.
         Loaded += BoxSettingsControl_Loaded;
+        Unloaded += (_, _) => WindowSizeManager.Instance.PropertyChanged -= WindowSizeManager_PropertyChanged;
     }
 
     #region Логические свойства
@@ -332,7 +333,7 @@ public partial class BoxSettingsControl
         nameof(DropDownValue),
         typeof(object),
         typeof(BoxSettingsControl),
-        new FrameworkPropertyMetadata(FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
     public object DropDownValue
     {
@@ -520,17 +521,8 @@ public partial class BoxSettingsControl
         // Null when the control is not inside a MainWindow.
         MainWindow = Window.GetWindow(this) as MainWindow;
 
-        // The label width follows the window at WindowWidth / 2.25, e.g. 900 gives 400. The cast
-        // expects SettingTextBlock.Content to be a Wpf.Ui TextBlock.
-        WindowSizeManager.Instance.PropertyChanged += (o, args) =>
-        {
-            switch (args.PropertyName)
-            {
-                case "WindowWidth":
-                    ((Wpf.Ui.Controls.TextBlock)SettingTextBlock.Content).Width = WindowSizeManager.Instance.WindowWidth / 2.25;
-                    break;
-            }
-        };
+        // Removed again on Unloaded, so a reloaded control holds one handler.
+        WindowSizeManager.Instance.PropertyChanged += WindowSizeManager_PropertyChanged;
 
         // Must come first: the Action hookup and the trigger update both read _textBox.
         FindTextBox();
@@ -545,6 +537,20 @@ public partial class BoxSettingsControl
         // DisplayText is computed once here; later changes to the range, Final or the flags do not
         // refresh it.
         UpdateDisplayText();
+    }
+
+    /// <summary>
+    /// The label width follows the window at WindowWidth / 2.25, e.g. 900 gives 400. The cast
+    /// expects SettingTextBlock.Content to be a Wpf.Ui TextBlock.
+    /// </summary>
+    private void WindowSizeManager_PropertyChanged(object? o, System.ComponentModel.PropertyChangedEventArgs args)
+    {
+        switch (args.PropertyName)
+        {
+            case "WindowWidth":
+                ((Wpf.Ui.Controls.TextBlock)SettingTextBlock.Content).Width = WindowSizeManager.Instance.WindowWidth / 2.25;
+                break;
+        }
     }
 
     /// <summary>

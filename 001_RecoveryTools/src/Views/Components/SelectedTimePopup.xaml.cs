@@ -45,7 +45,8 @@ public partial class SelectedTimePopup : UserControl
         var p1 = new Point(Offset, h);
         var parent = TransformToAncestor(this);
         var p2 = parent.Transform(p1);
-        var screenPoint = PointToScreen(p2);
+        // Screen pixels are turned into device-independent units, which the offsets are in.
+        var screenPoint = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(PointToScreen(p2));
         // Absolute placement makes the offsets screen coordinates instead of being relative to a
         // placement target.
         TimePopup.Placement = PlacementMode.Absolute;

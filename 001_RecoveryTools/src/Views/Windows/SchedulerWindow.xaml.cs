@@ -88,6 +88,7 @@ public partial class SchedulerWindow
     private void SchedulerWindow_Closing(object? sender, System.ComponentModel.CancelEventArgs e)
     {
         ViewModel!.CloseWindowEvent -= CloseWindow;
+        SchedulerService.Instance.Error -= SetError;
     }
 
     private bool IsInside(DependencyObject? clickedElement, DependencyObject container)
@@ -97,8 +98,8 @@ public partial class SchedulerWindow
             if (clickedElement == container)
                 return true;
             // Falls back to the logical parent when an element has no visual parent, so the walk
-            // can continue past such an element.
-            clickedElement = VisualTreeHelper.GetParent(clickedElement) ??
+            // can continue past such an element; a content element such as a Run has only that.
+            clickedElement = (clickedElement is Visual or System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent(clickedElement) : null) ??
                              LogicalTreeHelper.GetParent(clickedElement);
         }
 

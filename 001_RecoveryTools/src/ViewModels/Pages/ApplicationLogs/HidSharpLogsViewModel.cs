@@ -36,8 +36,8 @@ public partial class HidSharpLogsViewModel : ObservableObject, IHidSharpLogs
     public HidSharpLogsViewModel(IObservable observable)
     {
         _observable = observable;
-        // Lets bound views read the collection while other threads add to it. Each access is run
-        // on the UI dispatcher.
+        // Lets bound views read the collection from any thread. Each access is run on the UI
+        // dispatcher, where AddItem adds too.
         BindingOperations.EnableCollectionSynchronization(_items, _itemsLock,
             (collection, lockObj, accessMethod, writeAccess) =>
             {
@@ -85,15 +85,21 @@ public partial class HidSharpLogsViewModel : ObservableObject, IHidSharpLogs
         // discarded.
         if (_item.Command != bytes[2])
         {
-            Items.Add(_item);
+            AddItem(_item);
             _item = null;
             return;
         }
 
         _item.GottenBytes = string.Join(" ", bytes.Select(b => $"0x{b:X2}"));
-        Items.Add(_item);
+        AddItem(_item);
         _item = null;
     }
+
+    /// <summary>
+    /// Replies are logged on the reading thread; the item is added on the UI dispatcher, without
+    /// waiting for it.
+    /// </summary>
+    private void AddItem(HidSharpLogItem item) => Application.Current.Dispatcher.BeginInvoke(() => Items.Add(item));
 
     [RelayCommand]
     private void CopySend(HidSharpLogItem item)

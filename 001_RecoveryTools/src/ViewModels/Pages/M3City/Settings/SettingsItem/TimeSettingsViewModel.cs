@@ -79,19 +79,23 @@ public partial class TimeSettingsViewModel : SettingsBase, IObserverProperty, IN
         Correction = string.Join(".", _store._settingsDev.timeWarmUp);
         // Yields null when the stored zone is outside -12..+12, because no list entry matches.
         TimeZoneSelectedItem = _timeZone.FirstOrDefault(x => x == "GTM" + GetStringFromNumber(_store._settingsDev.timeZone));
-        DevState.UpdateProperty += devStateItem =>
-        {
-            // An empty time in a state update keeps the last shown time rather than blanking it.
-            if (!string.IsNullOrEmpty(devStateItem.Time))
-            {
-                CurrentTime = devStateItem.Time;
-            }
-
-            IsVisibilityTime = !string.IsNullOrEmpty(CurrentTime);
-            CurrentDateTime = devStateItem.DateTime;
-        };
+        // Removed first, so each refresh leaves one handler.
+        DevState.UpdateProperty -= OnDevStateUpdate;
+        DevState.UpdateProperty += OnDevStateUpdate;
         CorrectionMax = string.Join(".", _store._maxValueDevSettings.timeWarmUp);
         CorrectionMin = string.Join(".", _store._minValueDevSettings.timeWarmUp);
+    }
+
+    private void OnDevStateUpdate(Core.Property.DevStateItem devStateItem)
+    {
+        // An empty time in a state update keeps the last shown time rather than blanking it.
+        if (!string.IsNullOrEmpty(devStateItem.Time))
+        {
+            CurrentTime = devStateItem.Time;
+        }
+
+        IsVisibilityTime = !string.IsNullOrEmpty(CurrentTime);
+        CurrentDateTime = devStateItem.DateTime;
     }
     
     private bool TryConvertIpToUint(string ipString, out uint ipUint)

@@ -163,7 +163,7 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.SystemSettings
             packet[0] = (byte)DeviceCmd.AutorisationSend;
             Array.Copy(buff, 0, packet, 1, buff.Length);
             var mass = _hidSharp.SendPacketAsync(packet, 250);
-            return mass[1];
+            return mass.Length >= 2 ? mass[1] : -1;
         }
 
         private bool IsSendSettingsSuccessfully()
