@@ -36,7 +36,8 @@ public partial class SelectedTimePopup : UserControl
     {
         // LayoutUpdated reaches every handler after any layout, also while this control is in no
         // shown window, where PointToScreen throws.
-        if (PresentationSource.FromVisual(this) == null) return;
+        var source = PresentationSource.FromVisual(this);
+        if (source == null) return;
 
         // появление popup под кнопкой
         var h = ActualHeight;
@@ -46,7 +47,7 @@ public partial class SelectedTimePopup : UserControl
         var parent = TransformToAncestor(this);
         var p2 = parent.Transform(p1);
         // Screen pixels are turned into device-independent units, which the offsets are in.
-        var screenPoint = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(PointToScreen(p2));
+        var screenPoint = source.CompositionTarget.TransformFromDevice.Transform(PointToScreen(p2));
         // Absolute placement makes the offsets screen coordinates instead of being relative to a
         // placement target.
         TimePopup.Placement = PlacementMode.Absolute;
