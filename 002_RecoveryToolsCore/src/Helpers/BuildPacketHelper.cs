@@ -20,12 +20,11 @@ public static class BuildPacketHelper
 
     public static byte[] BuildReadPacket(int address, int chunkSize)
     {
-        byte[] buf =  [0x05, (byte)address, (byte)(address >> 8), (byte)(address >> 16), (byte)chunkSize];
-        return buf;
+        return [0x05, (byte)address, (byte)(address >> 8), (byte)(address >> 16), (byte)chunkSize];
     }
     public static byte[] CreateRequestPacket(int address, int length)
     {
-        byte[] packet =
+        return
         [
             0x05, // Код запроса чтения
             (byte)(address),
@@ -33,7 +32,6 @@ public static class BuildPacketHelper
             (byte)(address >> 16),
             (byte)length
         ];
-        return packet;
 
     }
 

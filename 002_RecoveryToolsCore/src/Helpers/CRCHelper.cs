@@ -51,11 +51,11 @@ public static class CRCHelper
         }
 
         var crc = CalculateCrc32(buffer, buffer.Length - 4);
-        var lastByte = buffer[buffer.Length - 4];
-        var prelastByte = buffer[buffer.Length - 3];
-        var secondlastByte = buffer[buffer.Length - 2];
-        var firstlastByte = buffer[buffer.Length - 1];
-        if (crc != (uint)(lastByte | prelastByte << 8 | secondlastByte << 16 | firstlastByte << 24))
+        var crcByte0 = buffer[buffer.Length - 4];
+        var crcByte1 = buffer[buffer.Length - 3];
+        var crcByte2 = buffer[buffer.Length - 2];
+        var crcByte3 = buffer[buffer.Length - 1];
+        if (crc != (uint)(crcByte0 | crcByte1 << 8 | crcByte2 << 16 | crcByte3 << 24))
             return false;
 
         board.SetBoard(buffer);

@@ -59,13 +59,12 @@ public class BoardInfo
 
     private IBoardInfo ReaderBoardInfo(byte[] inputBuffer)
     {
-        int reservedLength = (inputBuffer[12] | (inputBuffer[13] << 8));
         string cpu_id =string.Concat(inputBuffer.Take(12).Select(b => b.ToString("X2")));
         int id =inputBuffer[12] | (inputBuffer[13] << 8);
         int revision = inputBuffer[14] | (inputBuffer[15] << 8);
         byte type = inputBuffer[16];
         byte protocol = inputBuffer.Length > 17 ? inputBuffer[17] : (byte) 0;
-        if (reservedLength == 6)
+        if (id == 6)
             return new M3CityInfo
             {
                 CPU_Id = cpu_id,

@@ -9,15 +9,15 @@ namespace RecoveryTools.Core.Services
     public class HidPacketTransceiver : IPacketTransceiver
     {
         public event Action<byte[]>? PacketReceived;
-        private readonly IDeviceManager _devMnr;
+        private readonly IDeviceManager _devMgr;
         private readonly IHidSharpLogs _logs;
 
-        private HidSharp.DeviceStream? _stream => _devMnr.Stream!;
+        private HidSharp.DeviceStream? _stream => _devMgr.Stream!;
         private SemaphoreSlim _semaphore = new(1, 1);
 
         public HidPacketTransceiver(IDeviceManager devMgr, IHidSharpLogs logs)
         {
-            _devMnr = devMgr;
+            _devMgr = devMgr;
             _logs = logs;
         }
 
@@ -74,7 +74,7 @@ namespace RecoveryTools.Core.Services
         {
             Task.Run(() =>
             {
-                while (_devMnr.IsOpen && !token.IsCancellationRequested)
+                while (_devMgr.IsOpen && !token.IsCancellationRequested)
                 {
                     try
                     {

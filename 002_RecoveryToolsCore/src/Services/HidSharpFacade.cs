@@ -72,7 +72,7 @@ namespace RecoveryTools.Core.Services
             _vidHex = vidHex;
             _pidHex = pidHex;
             this.Start();
-            var _listener = new DeviceListenerChanged.DeviceNotificationListener(
+            var listener = new DeviceListenerChanged.DeviceNotificationListener(
                                 new DeviceListenerChanged.TargetVidPid(vidHex, pidHex),
                                 new DeviceListenerChanged.DevineInterface(
                                     allSamePath: true,
@@ -80,8 +80,8 @@ namespace RecoveryTools.Core.Services
                                     includeAllInterfaces: true
                                     )
                                 );
-            _listener.DeviceMatchedConnected += () => this.Start();
-            _listener.DeviceMatchedDisconnected += () => this.Stop();
+            listener.DeviceMatchedConnected += () => this.Start();
+            listener.DeviceMatchedDisconnected += () => this.Stop();
             Task.Delay(50).GetAwaiter().GetResult();
         }
         private void Start()

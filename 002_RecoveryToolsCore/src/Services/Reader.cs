@@ -34,7 +34,7 @@ namespace RecoveryTools.Core.Services
 
             try
             {
-                var array = (byte[])_hidSharp.SendPacketAsync([command], 2000);
+                var array = _hidSharp.SendPacketAsync([command], 2000);
                 return BoardEntitiesHandlerHelper.Deserialize<T>(array);
             }
             catch (Exception ex)
@@ -64,7 +64,6 @@ namespace RecoveryTools.Core.Services
         {
             var board = _provider.GetRequiredService<BoardInfo>().GetBoard();
 
-            data = [];
             data = new byte[length];
 
             // Ceiling division by the chunk size: 1000 bytes with 256-byte chunks take 4 requests
@@ -147,7 +146,6 @@ namespace RecoveryTools.Core.Services
         {
             var board = _provider.GetRequiredService<BoardInfo>().GetBoard();
 
-            md5 = [];
             md5 = new byte[board.GetMd5Length()];
 
             byte[] requestPacket = BuildPacketHelper.BuildMd5Packet(adr, length);

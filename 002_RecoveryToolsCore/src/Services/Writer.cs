@@ -31,7 +31,6 @@ public class Writer : IWriter
 
             byte[] buf1 =
                 BuildPacketHelper.BuildWritePacket(address, chunkSize, data, chunkOffset, PACKET_SIZE, MAX_CHUNK_SIZE);
-            byte[] res =BuildPacketHelper.BuildReadPacket(address,chunkSize);
             try
             {
                 byte[] outBuff = _hidSharp.SendPacketAsync(buf1, 8000);

@@ -170,7 +170,7 @@ public class devState {
     /// </summary>
     public static byte isLinkUp {
         get {
-            return (data[45]);
+            return data[45];
         }
         set {
             var c = new[] { value };
@@ -272,7 +272,7 @@ public class devState {
 
         public static byte month {
             get {
-                return (byte)(data[_offset + 2]);
+                return data[_offset + 2];
             }
             set {
                 var c = new[] { value };
@@ -282,7 +282,7 @@ public class devState {
 
         public static byte day {
             get {
-                return (byte)(data[_offset + 3]);
+                return data[_offset + 3];
             }
             set {
                 var c = new[] { value };
@@ -292,7 +292,7 @@ public class devState {
 
         public static byte hour {
             get {
-                return (byte)(data[_offset + 4]);
+                return data[_offset + 4];
             }
             set {
                 var c = new[] { value };
@@ -302,7 +302,7 @@ public class devState {
 
         public static byte min {
             get {
-                return (byte)(data[_offset + 5]);
+                return data[_offset + 5];
             }
             set {
                 var c = new[] { value };
@@ -312,7 +312,7 @@ public class devState {
 
         public static byte sec {
             get {
-                return (byte)(data[_offset + 6]);
+                return data[_offset + 6];
             }
             set {
                 var c = new[] { value };
@@ -353,7 +353,7 @@ public class devState {
 
         public static byte isConnect {
             get {
-                return (byte)(data[_offset]);
+                return data[_offset];
             }
             set {
                 var c = new[] { value };
@@ -363,7 +363,7 @@ public class devState {
 
         public static byte isAlarm {
             get {
-                return (byte)(data[_offset + 1]);
+                return data[_offset + 1];
             }
             set {
                 var c = new[] { value };
@@ -373,7 +373,7 @@ public class devState {
 
         public static byte isBind {
             get {
-                return (byte)(data[_offset + 2]);
+                return data[_offset + 2];
             }
             set {
                 var c = new[] { value };
@@ -383,7 +383,7 @@ public class devState {
 
         public static byte useHelpDesk {
             get {
-                return (byte)(data[_offset + 3]);
+                return data[_offset + 3];
             }
             set {
                 var c = new[] { value };
@@ -393,7 +393,7 @@ public class devState {
 
         public static byte encryptMode {
             get {
-                return (byte)(data[_offset + 4]);
+                return data[_offset + 4];
             }
             set {
                 var c = new[] { value };
@@ -413,7 +413,7 @@ public class devState {
 
         public static byte metricAddrOk {
             get {
-                return (byte)(data[_offset + 12]);
+                return data[_offset + 12];
             }
             set {
                 var c = new[] { value };
@@ -543,7 +543,7 @@ public class devState {
         /// </summary>
         public static byte restartCount {
             get {
-                return (byte)(data[_offset + 60]);
+                return data[_offset + 60];
             }
             set {
                 var c = new[] { value };
@@ -570,7 +570,7 @@ public class devState {
 
         public static byte power {
             get {
-                return (byte)(data[_offset]);
+                return data[_offset];
             }
             set {
                 var c = new[] { value };
@@ -592,7 +592,7 @@ public class devState {
 
         public static byte fan {
             get {
-                return (byte)(data[_offset + 3]);
+                return data[_offset + 3];
             }
             set {
                 var c = new[] { value };
@@ -602,7 +602,7 @@ public class devState {
 
         public static byte sched {
             get {
-                return (byte)(data[_offset + 5]);
+                return data[_offset + 5];
             }
             set {
                 var c = new[] { value };
@@ -612,7 +612,7 @@ public class devState {
 
         public static byte mark {
             get {
-                return (byte)(data[_offset + 6]);
+                return data[_offset + 6];
             }
             set {
                 var c = new[] { value };
@@ -622,7 +622,7 @@ public class devState {
 
         public static byte version {
             get {
-                return (byte)(data[_offset + 7]);
+                return data[_offset + 7];
             }
             set {
                 var c = new[] { value };
@@ -632,7 +632,7 @@ public class devState {
 
         public static byte fan2 {
             get {
-                return (byte)(data[_offset + 8]);
+                return data[_offset + 8];
             }
             set {
                 var c = new[] { value };
@@ -642,7 +642,7 @@ public class devState {
 
         public static byte fanPercent {
             get {
-                return (byte)(data[_offset + 9]);
+                return data[_offset + 9];
             }
             set {
                 var c = new[] { value };
@@ -652,7 +652,7 @@ public class devState {
 
         public static byte fan2Percent {
             get {
-                return (byte)(data[_offset + 10]);
+                return data[_offset + 10];
             }
             set {
                 var c = new[] { value };
@@ -703,8 +703,8 @@ public class devState {
             /// </summary>
             public static int P_Part {
                 get {
-                    // The int cast keeps the sign of the top byte, so 0xFFFFFFFF reads back as -1.
-                    return (int)(data[_offset] | (data[_offset + 1] << 8) | (data[_offset + 2] << 16) | (data[_offset + 3] << 24));
+                    // The int result keeps the sign of the top byte, so 0xFFFFFFFF reads back as -1.
+                    return data[_offset] | (data[_offset + 1] << 8) | (data[_offset + 2] << 16) | (data[_offset + 3] << 24);
                 }
                 set {
                     var c = BitConverter.GetBytes(value);
@@ -714,7 +714,7 @@ public class devState {
             public static long I_Part {
                 get {
                     // The only 8-byte field, read with BitConverter in the machine's byte order.
-                    return (long)BitConverter.ToInt64(data, _offset + 4);
+                    return BitConverter.ToInt64(data, _offset + 4);
                 }
                 set {
                     var c = BitConverter.GetBytes(value);
@@ -780,7 +780,7 @@ public class devState {
             /// </summary>
             public static int output_max {
                 get {
-                    return (int)(data[_offset + 28] | (data[_offset + 28 + 1] << 8) | (data[_offset + 28 + 2] << 16) | (data[_offset + 28 + 3] << 24));
+                    return data[_offset + 28] | (data[_offset + 28 + 1] << 8) | (data[_offset + 28 + 2] << 16) | (data[_offset + 28 + 3] << 24);
                 }
                 set {
                     var c = BitConverter.GetBytes(value);
@@ -792,7 +792,7 @@ public class devState {
             /// </summary>
             public static int output_min {
                 get {
-                    return (int)(data[_offset + 32] | (data[_offset + 32 + 1] << 8) | (data[_offset + 32 + 2] << 16) | (data[_offset + 32 + 3] << 24));
+                    return data[_offset + 32] | (data[_offset + 32 + 1] << 8) | (data[_offset + 32 + 2] << 16) | (data[_offset + 32 + 3] << 24);
                 }
                 set {
                     var c = BitConverter.GetBytes(value);
@@ -821,7 +821,7 @@ public class devState {
             /// </summary>
             public static int P_Part {
                 get {
-                    return (int)(data[_offset] | (data[_offset + 1] << 8) | (data[_offset + 2] << 16) | (data[_offset + 3] << 24));
+                    return data[_offset] | (data[_offset + 1] << 8) | (data[_offset + 2] << 16) | (data[_offset + 3] << 24);
                 }
                 set {
                     var c = BitConverter.GetBytes(value);
@@ -830,7 +830,7 @@ public class devState {
             }
             public static long I_Part {
                 get {
-                    return (long)BitConverter.ToInt64(data, _offset + 4);
+                    return BitConverter.ToInt64(data, _offset + 4);
                 }
                 set {
                     var c = BitConverter.GetBytes(value);
@@ -896,7 +896,7 @@ public class devState {
             /// </summary>
             public static int output_max {
                 get {
-                    return (int)(data[_offset + 28] | (data[_offset + 28 + 1] << 8) | (data[_offset + 28 + 2] << 16) | (data[_offset + 28 + 3] << 24));
+                    return data[_offset + 28] | (data[_offset + 28 + 1] << 8) | (data[_offset + 28 + 2] << 16) | (data[_offset + 28 + 3] << 24);
                 }
                 set {
                     var c = BitConverter.GetBytes(value);
@@ -908,7 +908,7 @@ public class devState {
             /// </summary>
             public static int output_min {
                 get {
-                    return (int)(data[_offset + 32] | (data[_offset + 32 + 1] << 8) | (data[_offset + 32 + 2] << 16) | (data[_offset + 32 + 3] << 24));
+                    return data[_offset + 32] | (data[_offset + 32 + 1] << 8) | (data[_offset + 32 + 2] << 16) | (data[_offset + 32 + 3] << 24);
                 }
                 set {
                     var c = BitConverter.GetBytes(value);
@@ -991,7 +991,7 @@ public class devState {
         /// </summary>
         public static byte pwmFan1 {
             get {
-                return (byte)(data[_offset + 12]);
+                return data[_offset + 12];
             }
             set {
                 var c = new[] { value };
@@ -1004,7 +1004,7 @@ public class devState {
         /// </summary>
         public static byte pwmFan2 {
             get {
-                return (byte)(data[_offset + 13]);
+                return data[_offset + 13];
             }
             set {
                 var c = new[] { value };
@@ -1017,7 +1017,7 @@ public class devState {
         /// </summary>
         public static byte pwmValve {
             get {
-                return (byte)(data[_offset + 14]);
+                return data[_offset + 14];
             }
             set {
                 var c = new[] { value };
@@ -1031,7 +1031,7 @@ public class devState {
         /// </summary>
         public static byte stateHeat {
             get {
-                return (byte)(data[_offset + 15]);
+                return data[_offset + 15];
             }
             set {
                 var c = new[] { value };
@@ -1044,7 +1044,7 @@ public class devState {
         /// </summary>
         public static byte stateHeat2 {
             get {
-                return (byte)(data[_offset + 16]);
+                return data[_offset + 16];
             }
             set {
                 var c = new[] { value };
@@ -1057,7 +1057,7 @@ public class devState {
         /// </summary>
         public static byte stateCap {
             get {
-                return (byte)(data[_offset + 17]);
+                return data[_offset + 17];
             }
             set {
                 var c = new[] { value };
@@ -1070,7 +1070,7 @@ public class devState {
         /// </summary>
         public static byte statePump {
             get {
-                return (byte)(data[_offset + 18]);
+                return data[_offset + 18];
             }
             set {
                 var c = new[] { value };
@@ -1083,7 +1083,7 @@ public class devState {
         /// </summary>
         public static byte isMustWork {
             get {
-                return (byte)(data[_offset + 2]);
+                return data[_offset + 2];
             }
             set {
                 var c = new[] { value };
@@ -1125,7 +1125,7 @@ public class devState {
             get {
                 // Jumps past both loop records (260+104 = 364) and must not overlap pi2, which
                 // ends at 363.
-                return (int)(data[_offset + 104] | (data[_offset + 104 + 1] << 8) | (data[_offset + 104 + 2] << 16) | (data[_offset + 104 + 3] << 24));
+                return data[_offset + 104] | (data[_offset + 104 + 1] << 8) | (data[_offset + 104 + 2] << 16) | (data[_offset + 104 + 3] << 24);
             }
             set {
                 var c = BitConverter.GetBytes(value);
@@ -1182,7 +1182,7 @@ public class devState {
         /// </summary>
         public static byte isConnect {
             get {
-                return (byte)(data[_offset]);
+                return data[_offset];
             }
             set {
                 var c = new[] { value };
