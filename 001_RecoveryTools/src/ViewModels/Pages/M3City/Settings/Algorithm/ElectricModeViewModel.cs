@@ -24,16 +24,16 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
 
             // The saved value is taken only here and after a successful send, while HeatPwmPeriod
             // is the editable copy.
-            Initial(out var param1);
-            HeatPwmPeriodInitial = param1;
+            Initial(out var heatPwmPeriod);
+            HeatPwmPeriodInitial = heatPwmPeriod;
             
             UpdateProperty();
         }
         
         protected override void UpdateInitialProperty()
         {
-            Initial(out var param1);
-            HeatPwmPeriodInitial = param1;
+            Initial(out var heatPwmPeriod);
+            HeatPwmPeriodInitial = heatPwmPeriod;
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
         /// </summary>
         public void UpdateProperty()
         {
-            Initial(out var param1);
-            HeatPwmPeriod = param1;
+            Initial(out var heatPwmPeriod);
+            HeatPwmPeriod = heatPwmPeriod;
             UseBresem = _store._settingsDev.usePwmBresem;
             HeatPwmPeriodMax = string.Join(".", _store._maxValueDevSettings.algo.heatPwmPeriod);
             HeatPwmPeriodMin = string.Join(".", _store._minValueDevSettings.algo.heatPwmPeriod);
@@ -65,9 +65,9 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
             return Task.CompletedTask;
         }
 
-        private void Initial(out string param1)
+        private void Initial(out string heatPwmPeriod)
         {
-            param1 = string.Join(".", _store._settingsDev.algo.heatPwmPeriod);
+            heatPwmPeriod = string.Join(".", _store._settingsDev.algo.heatPwmPeriod);
         }
     
         partial void OnHeatPwmPeriodChanged(string? value)

@@ -31,9 +31,9 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
             _store = store;
             _observable = observable;
             _observableProperty = observableProperty;
-            Initial(out string param1, out string param2);
-            Fan2SpeedMaxInitial = param1;
-            Fan2SpeedMinInitial = param2;
+            Initial(out string fan2SpeedMax, out string fan2SpeedMin);
+            Fan2SpeedMaxInitial = fan2SpeedMax;
+            Fan2SpeedMinInitial = fan2SpeedMin;
             UpdateProperty();
         }
 
@@ -43,9 +43,9 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
         /// </summary>
         protected override void UpdateInitialProperty()
         {
-            Initial(out string param1, out string param2);
-            Fan2SpeedMaxInitial = param1;
-            Fan2SpeedMinInitial = param2;
+            Initial(out string fan2SpeedMax, out string fan2SpeedMin);
+            Fan2SpeedMaxInitial = fan2SpeedMax;
+            Fan2SpeedMinInitial = fan2SpeedMin;
         }
 
         /// <summary>
@@ -54,9 +54,9 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
         /// </summary>
         public void UpdateProperty()
         {
-            Initial(out string param1, out string param2);
-            Fan2SpeedMax = param1;
-            Fan2SpeedMin = param2;
+            Initial(out string fan2SpeedMax, out string fan2SpeedMin);
+            Fan2SpeedMax = fan2SpeedMax;
+            Fan2SpeedMin = fan2SpeedMin;
 
             // Limits are shown for display only; edits are not checked against them here.
             Fan2SpeedMaxMaxValue = string.Join(".", _store._maxValueDevSettings.algo.fan2SpeedMax);
@@ -85,12 +85,12 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
 
 
         /// <summary> Начальные данные </summary>
-        private void Initial(out string param1, out string param2)
+        private void Initial(out string fan2SpeedMax, out string fan2SpeedMin)
         {
             // Shared by the constructor and both refresh methods so start and edited values use
             // the same formatting.
-            param1 = string.Join(".", _store._settingsDev.algo.fan2SpeedMax);
-            param2 = string.Join(".", _store._settingsDev.algo.fan2SpeedMin);
+            fan2SpeedMax = string.Join(".", _store._settingsDev.algo.fan2SpeedMax);
+            fan2SpeedMin = string.Join(".", _store._settingsDev.algo.fan2SpeedMin);
         }
 
         // для установки

@@ -54,17 +54,17 @@ public partial class HeaterSettingsViewModel : SettingsBase, IObserverProperty, 
         _observableProperty = observableProperty;
         // _store must be assigned before this call, because Initial reads from it. The Initial
         // snapshot is taken before UpdateProperty fills the editable fields.
-        Initial(out var paramInit1, out var paramInit2, out var paramInit3); // запись начальных параметров
+        Initial(out var timeWarmUp, out var timeDefrost, out var nanosRollTime); // запись начальных параметров
 
-        TimeWarmUpInitial = paramInit1;
-        TimeDefrostInitial = paramInit2;
-        NanosRollTimeInitial = paramInit3;
+        TimeWarmUpInitial = timeWarmUp;
+        TimeDefrostInitial = timeDefrost;
+        NanosRollTimeInitial = nanosRollTime;
 
-        InitialPi(out var paramInitPi1, out var paramInitPi2, out var paramInitPi3); // запись начальных параметров
+        InitialPi(out var pi2KofP, out var pi2KofI, out var pi2Err); // запись начальных параметров
 
-        Pi2KofPInitial = paramInitPi1;
-        Pi2KofIInitial = paramInitPi2;
-        Pi2ErrInitial = paramInitPi3;
+        Pi2KofPInitial = pi2KofP;
+        Pi2KofIInitial = pi2KofI;
+        Pi2ErrInitial = pi2Err;
 
         UpdateProperty();
     }
@@ -74,15 +74,15 @@ public partial class HeaterSettingsViewModel : SettingsBase, IObserverProperty, 
     /// </summary>
     protected override void UpdateInitialProperty()
     {
-        Initial(out var param1, out var param2, out var param3);
-        TimeWarmUpInitial = param1;
-        TimeDefrostInitial = param2;
-        NanosRollTimeInitial = param3;
+        Initial(out var timeWarmUp, out var timeDefrost, out var nanosRollTime);
+        TimeWarmUpInitial = timeWarmUp;
+        TimeDefrostInitial = timeDefrost;
+        NanosRollTimeInitial = nanosRollTime;
         
-        InitialPi(out var param4, out var param5, out var param6);
-        Pi2KofPInitial = param4;
-        Pi2KofIInitial = param5;
-        Pi2ErrInitial = param6;
+        InitialPi(out var pi2KofP, out var pi2KofI, out var pi2Err);
+        Pi2KofPInitial = pi2KofP;
+        Pi2KofIInitial = pi2KofI;
+        Pi2ErrInitial = pi2Err;
     }
     
     
@@ -91,11 +91,11 @@ public partial class HeaterSettingsViewModel : SettingsBase, IObserverProperty, 
         // Setting TimeWarmUp, TimeDefrost and NanosRollTime here fires their change handlers. Each
         // handler writes the parsed value back into the store and calls UpdateDev, so one refresh
         // can trigger up to six device updates.
-        Initial(out var paramInit1, out var paramInit2, out var paramInit3); // запись начальных параметров
+        Initial(out var timeWarmUp, out var timeDefrost, out var nanosRollTime); // запись начальных параметров
 
-        TimeWarmUp = paramInit1;
-        TimeDefrost = paramInit2;
-        NanosRollTime = paramInit3;
+        TimeWarmUp = timeWarmUp;
+        TimeDefrost = timeDefrost;
+        NanosRollTime = nanosRollTime;
 
         // With a single value, string.Join returns that value's text alone. Several elements would
         // come out dot-separated.
@@ -109,10 +109,10 @@ public partial class HeaterSettingsViewModel : SettingsBase, IObserverProperty, 
         NanosRollTimeMax = string.Join(".", _store._maxValueDevSettings.nanosRollTime);
 
 
-        InitialPi(out var paramInit4, out var paramInit5, out var paramInit6); // запись начальных параметров
-        Pi2KofP = paramInit4;
-        Pi2KofI = paramInit5;
-        Pi2Err = paramInit6;
+        InitialPi(out var pi2KofP, out var pi2KofI, out var pi2Err); // запись начальных параметров
+        Pi2KofP = pi2KofP;
+        Pi2KofI = pi2KofI;
+        Pi2Err = pi2Err;
 
         Pi2KofPMax = string.Join(".", _store._maxValueDevSettings.algo.pi2KofP);
         Pi2KofPMin = string.Join(".", _store._minValueDevSettings.algo.pi2KofP);
@@ -146,18 +146,18 @@ public partial class HeaterSettingsViewModel : SettingsBase, IObserverProperty, 
     /// These values come from the live device settings and are formatted the same way as the
     /// limits.
     /// </summary>
-    private void Initial(out string param1, out string param2, out string param3)
+    private void Initial(out string timeWarmUp, out string timeDefrost, out string nanosRollTime)
     {
-        param1 = string.Join(".", _store._settingsDev.timeWarmUp);
-        param2 = string.Join(".", _store._settingsDev.timeDefrost);
-        param3 = string.Join(".", _store._settingsDev.nanosRollTime);
+        timeWarmUp = string.Join(".", _store._settingsDev.timeWarmUp);
+        timeDefrost = string.Join(".", _store._settingsDev.timeDefrost);
+        nanosRollTime = string.Join(".", _store._settingsDev.nanosRollTime);
     }
 
-    private void InitialPi(out string param1, out string param2, out string param3)
+    private void InitialPi(out string pi2KofP, out string pi2KofI, out string pi2Err)
     {
-        param1 = string.Join(".", _store._settingsDev.algo.pi2KofP);
-        param2 = string.Join(".", _store._settingsDev.algo.pi2KofI);
-        param3 = string.Join(".", _store._settingsDev.algo.pi2Err);
+        pi2KofP = string.Join(".", _store._settingsDev.algo.pi2KofP);
+        pi2KofI = string.Join(".", _store._settingsDev.algo.pi2KofI);
+        pi2Err = string.Join(".", _store._settingsDev.algo.pi2Err);
     }
 
 

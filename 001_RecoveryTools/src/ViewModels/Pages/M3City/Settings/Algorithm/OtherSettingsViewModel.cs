@@ -80,9 +80,9 @@ public partial class OtherSettingsViewModel : SettingsBase, IObserverProperty, I
     }
     
     private void Initial(
-        out string param1)
+        out string alarmRestartCount)
     {
-        param1 = string.Join(".", _store._settingsDev.alarmRestartCount);
+        alarmRestartCount = string.Join(".", _store._settingsDev.alarmRestartCount);
     }
     
     // bool property

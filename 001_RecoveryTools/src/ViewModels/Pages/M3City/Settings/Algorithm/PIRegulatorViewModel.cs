@@ -102,15 +102,15 @@ public partial class PIRegulatorViewModel : SettingsBase, IObserverProperty, INa
     }
     
     public void Initial(
-        out string param1,
-        out string param2,
-        out string param3
+        out string piKofP,
+        out string piKofI,
+        out string piErr
         )
     {
         // For a single byte, string.Join yields just its decimal text, e.g. 12 gives "12".
-        param1 = string.Join(".", _store._settingsDev.algo.piKofP);
-        param2 = string.Join(".", _store._settingsDev.algo.piKofI);
-        param3 = string.Join(".", _store._settingsDev.algo.piErr);
+        piKofP = string.Join(".", _store._settingsDev.algo.piKofP);
+        piKofI = string.Join(".", _store._settingsDev.algo.piKofI);
+        piErr = string.Join(".", _store._settingsDev.algo.piErr);
     }
     
     // bool property

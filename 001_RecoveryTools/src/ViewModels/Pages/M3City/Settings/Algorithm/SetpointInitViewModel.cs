@@ -77,12 +77,12 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
             UpdateProperty();
         }
 
-        void Initial(out string param1, out string param2)
+        void Initial(out string setTempMax, out string setTempMin)
         {
             // The first out value is the maximum setpoint and the second the minimum, the reverse
             // of the field order.
-            param1 = (_store._settingsDev.setTempMax / 10.0).ToString("##.0");
-            param2 = (_store._settingsDev.setTempMin / 10.0).ToString("##.0");
+            setTempMax = (_store._settingsDev.setTempMax / 10.0).ToString("##.0");
+            setTempMin = (_store._settingsDev.setTempMin / 10.0).ToString("##.0");
         }
 
         public Task OnNavigatedToAsync()
@@ -110,9 +110,9 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
         /// </summary>
         public void UpdateProperty()
         {
-            Initial(out string param1, out string param2);
-            SetTempMaxSelectedItem = param1;
-            SetTempMinSelectedItem = param2;
+            Initial(out string setTempMax, out string setTempMin);
+            SetTempMaxSelectedItem = setTempMax;
+            SetTempMinSelectedItem = setTempMin;
         }
 
         void InitialList(ref ObservableCollection<string> collection, double minValue, double maxValue)

@@ -40,24 +40,24 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
             _observableProperty = observableProperty;
             // The initial values are captured once here and refreshed again whenever the base
             // class calls UpdateInitialProperty.
-            Initial(out string param1, out string param2);
-            Fan1SpeedMaxInitial = param1;
-            Fan1SpeedMinInitial = param2;
+            Initial(out string fan1SpeedMax, out string fan1SpeedMin);
+            Fan1SpeedMaxInitial = fan1SpeedMax;
+            Fan1SpeedMinInitial = fan1SpeedMin;
 
             UpdateProperty();
         }
 
         protected override void UpdateInitialProperty()
         {
-            Initial(out string param1, out string param2);
-            Fan1SpeedMaxInitial = param1;
-            Fan1SpeedMinInitial = param2;
+            Initial(out string fan1SpeedMax, out string fan1SpeedMin);
+            Fan1SpeedMaxInitial = fan1SpeedMax;
+            Fan1SpeedMinInitial = fan1SpeedMin;
         }
         public void UpdateProperty()
         {
-            Initial(out string param1, out string param2);
-            Fan1SpeedMax = param1;
-            Fan1SpeedMin = param2;
+            Initial(out string fan1SpeedMax, out string fan1SpeedMin);
+            Fan1SpeedMax = fan1SpeedMax;
+            Fan1SpeedMin = fan1SpeedMin;
 
             // Limits are shown as text built from the store's min and max settings, matching how
             // the current values are formatted.
@@ -86,11 +86,11 @@ namespace RecoveryTools.ViewModels.Pages.M3City.Settings.Algorithm
             return Task.CompletedTask;
         }
 
-        void Initial(out string param1, out string param2)
+        void Initial(out string fan1SpeedMax, out string fan1SpeedMin)
         {
             // The first out value is the maximum speed and the second the minimum.
-            param1 = string.Join(", ", _store._settingsDev.algo.fan1SpeedMax);
-            param2 = string.Join(", ", _store._settingsDev.algo.fan1SpeedMin);
+            fan1SpeedMax = string.Join(", ", _store._settingsDev.algo.fan1SpeedMax);
+            fan1SpeedMin = string.Join(", ", _store._settingsDev.algo.fan1SpeedMin);
         }
 
         partial void OnFan1SpeedMaxChanged(string? value)

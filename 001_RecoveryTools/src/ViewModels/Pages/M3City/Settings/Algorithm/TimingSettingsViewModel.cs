@@ -44,30 +44,30 @@ public partial class TimingSettingsViewModel : SettingsBase, IObserverProperty, 
         
         // Initial values are taken once here; they are refreshed only through
         // UpdateInitialProperty, so they stay apart from the editable fields.
-        Initial(out string param1, out string param2, out string param3);
-        TimeOpenDamperInitial = param1;
-        TimeAccelerFanInitial = param2;
-        TimeBlowHeatInitial = param3;
+        Initial(out string timeOpenDamper, out string timeAccelerFan, out string timeBlowHeat);
+        TimeOpenDamperInitial = timeOpenDamper;
+        TimeAccelerFanInitial = timeAccelerFan;
+        TimeBlowHeatInitial = timeBlowHeat;
         
         UpdateProperty();
     }
     
     protected override void UpdateInitialProperty()
     {
-        Initial(out string param1, out string param2, out string param3);
-        TimeOpenDamperInitial = param1;
-        TimeAccelerFanInitial = param2;
-        TimeBlowHeatInitial = param3;
+        Initial(out string timeOpenDamper, out string timeAccelerFan, out string timeBlowHeat);
+        TimeOpenDamperInitial = timeOpenDamper;
+        TimeAccelerFanInitial = timeAccelerFan;
+        TimeBlowHeatInitial = timeBlowHeat;
     }
     
     public void UpdateProperty()
     {
-        Initial(out string param1, out string param2, out string param3);
+        Initial(out string timeOpenDamper, out string timeAccelerFan, out string timeBlowHeat);
         // Setting these fields fires the change handlers, which write the same values back and
         // call UpdateDev again.
-        TimeOpenDamper = param1;
-        TimeAccelerFan = param2;
-        TimeBlowHeat = param3;
+        TimeOpenDamper = timeOpenDamper;
+        TimeAccelerFan = timeAccelerFan;
+        TimeBlowHeat = timeBlowHeat;
         TimeOpenDamperMin = string.Join("", _store._minValueDevSettings.algo.timeOpenDamper);
         TimeOpenDamperMax = string.Join("", _store._maxValueDevSettings.algo.timeOpenDamper);
         TimeAccelerFanMin = string.Join("", _store._minValueDevSettings.algo.timeAccelerFan);
@@ -95,13 +95,13 @@ public partial class TimingSettingsViewModel : SettingsBase, IObserverProperty, 
         return Task.CompletedTask;
     }
     
-    private void Initial(out string param1, out string param2, out string param3)
+    private void Initial(out string timeOpenDamper, out string timeAccelerFan, out string timeBlowHeat)
     {
         // The field read is assigned a parsed byte in the change handlers, so Join on it yields
         // that number as text, e.g. 15 gives "15".
-        param1 = string.Join(".", _store._settingsDev.algo.timeOpenDamper);
-        param2 = string.Join(".", _store._settingsDev.algo.timeAccelerFan);
-        param3 = string.Join(".", _store._settingsDev.algo.timeBlowHeat);
+        timeOpenDamper = string.Join(".", _store._settingsDev.algo.timeOpenDamper);
+        timeAccelerFan = string.Join(".", _store._settingsDev.algo.timeAccelerFan);
+        timeBlowHeat = string.Join(".", _store._settingsDev.algo.timeBlowHeat);
     }
     
     partial void OnTimeOpenDamperChanged(string value)

@@ -102,10 +102,10 @@ public partial class WinterSummerModeViewModel : SettingsBase, IObserverProperty
 
     #region Utilite
 
-    private void Initial(out string param1, out string param2)
+    private void Initial(out string modeZimaLetoTemp, out string modeZimaLetoGist)
     {
-        param1 = string.Join(".", _store._settingsDev.modeZimaLetoTemp);
-        param2 = string.Join(".", _store._settingsDev.modeZimaLetoGist);
+        modeZimaLetoTemp = string.Join(".", _store._settingsDev.modeZimaLetoTemp);
+        modeZimaLetoGist = string.Join(".", _store._settingsDev.modeZimaLetoGist);
     }
 
     #endregion

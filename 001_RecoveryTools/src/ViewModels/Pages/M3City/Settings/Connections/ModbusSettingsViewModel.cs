@@ -20,18 +20,18 @@ public partial class ModbusSettingsViewModel : SettingsBase, IObserverProperty, 
         _observable = observable;
         _observableProperty = observableProperty;
 
-        Initial(out var param1, out var param2);
-        MbRtuAddrInitial = param1;
-        MbRtuDelayInitial = param2;
+        Initial(out var mbRtuAddr, out var mbRtuDelay);
+        MbRtuAddrInitial = mbRtuAddr;
+        MbRtuDelayInitial = mbRtuDelay;
 
         UpdateProperty();
     }
 
     protected override void UpdateInitialProperty()
     {
-        Initial(out var param1, out var param2);
-        MbRtuAddrInitial = param1;
-        MbRtuDelayInitial = param2;
+        Initial(out var mbRtuAddr, out var mbRtuDelay);
+        MbRtuAddrInitial = mbRtuAddr;
+        MbRtuDelayInitial = mbRtuDelay;
     }
 
     [ObservableProperty] private bool _tcp;
@@ -63,9 +63,9 @@ public partial class ModbusSettingsViewModel : SettingsBase, IObserverProperty, 
         Tcp = _store._settingsDev.mbFlag.tcp;
         Rtu = _store._settingsDev.mbFlag.rtu;
 
-        Initial(out var param1, out var param2);
-        MbRtuAddr = param1;
-        MbRtuDelay = param2;
+        Initial(out var mbRtuAddr, out var mbRtuDelay);
+        MbRtuAddr = mbRtuAddr;
+        MbRtuDelay = mbRtuDelay;
 
         // mbRtuBaudrate is stored as an index into the baud list, not a rate. An index beyond the
         // list's range throws here.
@@ -101,10 +101,10 @@ public partial class ModbusSettingsViewModel : SettingsBase, IObserverProperty, 
     }
 
 
-    private void Initial(out string param1, out string param2)
+    private void Initial(out string mbRtuAddr, out string mbRtuDelay)
     {
-        param1 = string.Join(".", _store._settingsDev.mbRtuAddr);
-        param2 = string.Join(".", _store._settingsDev.mbRtuDelay);
+        mbRtuAddr = string.Join(".", _store._settingsDev.mbRtuAddr);
+        mbRtuDelay = string.Join(".", _store._settingsDev.mbRtuDelay);
     }
 
     partial void OnTcpChanged(bool value)
@@ -159,17 +159,17 @@ public partial class ModbusSettingsViewModel : SettingsBase, IObserverProperty, 
     {
         // Text that is not a whole number from 0 to 255 is ignored, so the store keeps its last
         // valid value. The Min and Max fields are only shown and are not enforced here.
-        if (!byte.TryParse(value, out var o)) return;
+        if (!byte.TryParse(value, out var mbRtuAddr)) return;
 
-        _store._settingsDev.mbRtuAddr = o;
+        _store._settingsDev.mbRtuAddr = mbRtuAddr;
         UpdateDev();
     }
 
     partial void OnMbRtuDelayChanged(string value)
     {
-        if (!byte.TryParse(value, out var o)) return;
+        if (!byte.TryParse(value, out var mbRtuDelay)) return;
 
-        _store._settingsDev.mbRtuDelay = o;
+        _store._settingsDev.mbRtuDelay = mbRtuDelay;
         UpdateDev();
     }
 }
