@@ -40,13 +40,13 @@ public static class NavigationViewItemHelper
                 content: SoftwareUpdatePage.NamePage,
                 targetPageType: typeof(SoftwareUpdatePage),
                 metadata: typeof(SoftwareUpdatePage),
-                iconBindingPath: $"{nameof(CustomIconHelper.SoftwareUpdateIcon)}"
+                iconBindingPath: nameof(CustomIconHelper.SoftwareUpdateIcon)
             ),
             CreateNavigationViewItem(
                 content: AlgorithmWrapperPage.NamePage,
                 targetPageType: null,
                 metadata: typeof(AlgorithmWrapperPage),
-                iconBindingPath: $"{nameof(CustomIconHelper.AlgorithmWrapperIcon)}",
+                iconBindingPath: nameof(CustomIconHelper.AlgorithmWrapperIcon),
                 children:
                 [
                     CreateNavigationViewItem(
@@ -94,7 +94,7 @@ public static class NavigationViewItemHelper
                 content: SettingWrapperPage.NamePage,
                 targetPageType: null,
                 metadata: typeof(SettingWrapperPage),
-                iconBindingPath: $"{nameof(CustomIconHelper.SettingWrapperPageIcon)}",
+                iconBindingPath: nameof(CustomIconHelper.SettingWrapperPageIcon),
                 children:
                 [
                     CreateNavigationViewItem(
@@ -115,7 +115,7 @@ public static class NavigationViewItemHelper
                 content: ConnectionWrapperPage.NamePage,
                 targetPageType: null,
                 metadata: typeof(ConnectionWrapperPage),
-                iconBindingPath: $"{nameof(CustomIconHelper.ConnectionWrapperPageIcon)}",
+                iconBindingPath: nameof(CustomIconHelper.ConnectionWrapperPageIcon),
                 children:
                 [
                     CreateNavigationViewItem(
@@ -131,12 +131,12 @@ public static class NavigationViewItemHelper
                 content: WebInterfacePage.NamePage,
                 targetPageType: typeof(WebInterfacePage),
                 metadata: typeof(WebInterfacePage),
-                iconBindingPath: $"{nameof(CustomIconHelper.WebInterfacePageIcon)}"),
+                iconBindingPath: nameof(CustomIconHelper.WebInterfacePageIcon)),
             CreateNavigationViewItem(
                 content: AccidentWrapperPage.NamePage,
                 targetPageType: null,
                 metadata: typeof(AccidentWrapperPage),
-                iconBindingPath: $"{nameof(CustomIconHelper.AccidentWrapperPageIcon)}",
+                iconBindingPath: nameof(CustomIconHelper.AccidentWrapperPageIcon),
                 children:
                 [
                     CreateNavigationViewItem(
@@ -180,12 +180,12 @@ public static class NavigationViewItemHelper
                 content: SystemSettingsPage.NamePage,
                 targetPageType: typeof(SystemSettingsPage),
                 metadata: typeof(SystemSettingsPage),
-                iconBindingPath: $"{nameof(CustomIconHelper.SystemSettingsPageIcon)}"),
+                iconBindingPath: nameof(CustomIconHelper.SystemSettingsPageIcon)),
             CreateNavigationViewItem(
                 content: BoardManager.NamePage,
                 targetPageType: typeof(BoardManager),
                 metadata: typeof(BoardManager),
-                iconBindingPath: $"{nameof(CustomIconHelper.BoardManagerIcon)}")
+                iconBindingPath: nameof(CustomIconHelper.BoardManagerIcon))
         };
 
         // The scheduler page is only shown for board version 16 and newer.
@@ -199,7 +199,7 @@ public static class NavigationViewItemHelper
                     content: SchedulerPage.NamePage,
                     targetPageType: typeof(SchedulerPage),
                     metadata: typeof(SchedulerPage),
-                    iconBindingPath: $"{nameof(CustomIconHelper.SchedulerPageIcon)}")
+                    iconBindingPath: nameof(CustomIconHelper.SchedulerPageIcon))
             );
         }
 
@@ -217,7 +217,7 @@ public static class NavigationViewItemHelper
                 content: SoftwareUpdatePage.NamePage,
                 targetPageType: typeof(SoftwareUpdatePage),
                 metadata: typeof(SoftwareUpdatePage),
-                iconBindingPath: $"{nameof(CustomIconHelper.SoftwareUpdateIcon)}"
+                iconBindingPath: nameof(CustomIconHelper.SoftwareUpdateIcon)
             )
         };
     }
@@ -233,7 +233,7 @@ public static class NavigationViewItemHelper
                 content: SoftwareUpdatePage.NamePage,
                 targetPageType: typeof(SoftwareUpdatePage),
                 metadata: typeof(SoftwareUpdatePage),
-                iconBindingPath: $"{nameof(CustomIconHelper.SoftwareUpdateIcon)}"
+                iconBindingPath: nameof(CustomIconHelper.SoftwareUpdateIcon)
             )
         };
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using RecoveryTools.Core.Entities.Base;
 using RecoveryTools.Core.Services;
 using RecoveryTools.Services;
 using RecoveryTools.ViewModels;
@@ -68,7 +67,7 @@ public class SchedulerItem : NotifyBase
             // -1 marks an out-of-range temperature. In mode 0 it switches the task off and raises
             // IsError without storing -1, so the entry keeps its previous value; in any other mode
             // -1 is written as the temperature.
-            if (value == -1 && ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).mode == 0)
+            if (value == -1 && SchedulerService.Instance.Tasks[Index].mode == 0)
             {
                 On = false;
                 IsError = true;
@@ -86,18 +85,18 @@ public class SchedulerItem : NotifyBase
     {
         get
         {
-            var dayOff = ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).day;
+            var day = SchedulerService.Instance.Tasks[Index].day;
             // The stored day is used as an index into OptionsDay: 0–6 are single days, 7 is
             // weekdays, 8 is the weekend and 9 is daily. A stored value above 9 throws here.
-            return OptionsDay[dayOff];
+            return OptionsDay[day];
         }
         set
         {
             // A value missing from OptionsDay gives -1, which the ushort cast turns into 65535.
             var index = OptionsDay.IndexOf(value);
-            if(((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).day == index)
+            if(SchedulerService.Instance.Tasks[Index].day == index)
                 return;
-            ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).day = (ushort)index;
+            SchedulerService.Instance.Tasks[Index].day = (ushort)index;
             DisplayText = "";
             value.IsSelected = true;
             OnPropertyChanged();
@@ -110,17 +109,17 @@ public class SchedulerItem : NotifyBase
         {
             // "Off" is not a stored mode: power false is shown as option 2, and the stored mode is
             // then ignored.
-            var modeOff = SchedulerService.Instance.Tasks[Index].power ? ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).mode : 2;
+            var mode = SchedulerService.Instance.Tasks[Index].power ? SchedulerService.Instance.Tasks[Index].mode : 2;
             
             // The getter also marks the resolved option as the only selected one, so reading it
             // changes OptionsMode.
-            foreach (var option in OptionsMode) option.IsSelected = option.Index == modeOff;
-            return OptionsMode[modeOff];
+            foreach (var option in OptionsMode) option.IsSelected = option.Index == mode;
+            return OptionsMode[mode];
         }
         set
         {
             SchedulerService.Instance.Tasks[Index].power = value.Index != 2;
-            ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).mode = value.Index == 2 ? (ushort)0 : (ushort)value.Index;
+            SchedulerService.Instance.Tasks[Index].mode = value.Index == 2 ? (ushort)0 : (ushort)value.Index;
             DisplayText = "";
             // All options are cleared first so that only the chosen one stays selected and active.
             OptionModeChanged();
@@ -132,16 +131,16 @@ public class SchedulerItem : NotifyBase
     
     public string OptionTimeHoursSelectedItemPreview
     {
-        get => ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).hour.ToString("00");
+        get => SchedulerService.Instance.Tasks[Index].hour.ToString("00");
         set
         {
             // Text that does not parse as a number is ignored, and so is the current value. There
             // is no range check here, so any value up to ushort.MaxValue is stored.
             if (!ushort.TryParse(value, out var uvalue))
                 return;
-            if(uvalue == ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).hour)
+            if(uvalue == SchedulerService.Instance.Tasks[Index].hour)
                 return;
-            ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).hour = uvalue;
+            SchedulerService.Instance.Tasks[Index].hour = uvalue;
             // SelectedTime is a separate cached string, so it has to be rebuilt whenever the hour
             // or minute changes.
             SelectedTime = OptionTimeHoursSelectedItemPreview + ":" + OptionTimeMinutesSelectedItemPreview;
@@ -151,14 +150,14 @@ public class SchedulerItem : NotifyBase
     
     public string OptionTimeMinutesSelectedItemPreview
     {
-        get =>  ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).min.ToString("00");
+        get =>  SchedulerService.Instance.Tasks[Index].min.ToString("00");
         set
         {
             if (!ushort.TryParse(value, out var uvalue))
                 return;
-            if(uvalue == ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).min)
+            if(uvalue == SchedulerService.Instance.Tasks[Index].min)
                 return;
-            ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).min = uvalue;
+            SchedulerService.Instance.Tasks[Index].min = uvalue;
             SelectedTime = OptionTimeHoursSelectedItemPreview + ":" + OptionTimeMinutesSelectedItemPreview;
             OnPropertyChanged();
         } 
@@ -168,10 +167,10 @@ public class SchedulerItem : NotifyBase
     {
         get 
         {
-            var fanOff = ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).fan;
+            var fan = SchedulerService.Instance.Tasks[Index].fan;
             // In level mode the stored byte is read as steps of 25: 0→1, 25→2, 50→3, 75→4, 100→5.
             // Values in between round down, for example 60 shows as level 3.
-            return IsValuePercent ? fanOff : fanOff / 25 + 1;
+            return IsValuePercent ? fan : fan / 25 + 1;
         }
         set
         {
@@ -181,9 +180,9 @@ public class SchedulerItem : NotifyBase
                 return;
             
             if(IsValuePercent)
-                ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).fan = (byte) value;
+                SchedulerService.Instance.Tasks[Index].fan = (byte) value;
             else
-                ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).fan = (byte)((value - 1 ) * 25);
+                SchedulerService.Instance.Tasks[Index].fan = (byte)((value - 1 ) * 25);
             OnPropertyChanged();
         }
     }
@@ -192,8 +191,8 @@ public class SchedulerItem : NotifyBase
     {
         get 
         {
-            var fanOff = ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).fan2;
-            return IsValuePercent ? fanOff : fanOff / 25 + 1;
+            var fan = SchedulerService.Instance.Tasks[Index].fan2;
+            return IsValuePercent ? fan : fan / 25 + 1;
         }
         set
         {
@@ -201,9 +200,9 @@ public class SchedulerItem : NotifyBase
                 return;
             
             if(IsValuePercent)
-                ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).fan2 = (byte) value;
+                SchedulerService.Instance.Tasks[Index].fan2 = (byte) value;
             else
-                ((SchedulerSettings.tasks_t)SchedulerService.Instance.Tasks[Index]).fan2 = (byte)((value - 1 ) * 25);
+                SchedulerService.Instance.Tasks[Index].fan2 = (byte)((value - 1 ) * 25);
             OnPropertyChanged();
         }
     }

@@ -90,7 +90,7 @@ namespace RecoveryTools.Core.Services
             if (config == null)
                 return false;
 
-            var dev = BoardEntitiesHandlerHelper.Serialize(config.DevSettings, (byte)12);
+            var dev = BoardEntitiesHandlerHelper.Serialize(config.DevSettings, 12);
             // Firmware below 16 takes the block without its last 32 bytes.
             var devReply = _hidSharp.SendPacketAsync(BoardInfo.FirmwareVer < 16 ? dev[..^32] : dev, 350);
             var sysReply = _hidSharp.SendPacketAsync(BoardEntitiesHandlerHelper.Serialize(config.SysSettings, (byte)DeviceCmd.SendSettings), 1500);
@@ -100,7 +100,7 @@ namespace RecoveryTools.Core.Services
                 return false;
             }
 
-            _store.UpdateDevSettings(_reader.ReadSettings<devSettings_t>((byte)12), _reader.ReadSettings<devSettings_t>((byte)12));
+            _store.UpdateDevSettings(_reader.ReadSettings<devSettings_t>(12), _reader.ReadSettings<devSettings_t>(12));
             _store.UpdateSysSettings(_reader.ReadSettings<devSysSettings_t>((byte)DeviceCmd.ReciveSettings),
                                      _reader.ReadSettings<devSysSettings_t>((byte)DeviceCmd.ReciveSettings));
             _observableProperty.NotifyObserversProperty();

@@ -67,9 +67,9 @@ public partial class SettingsBase
 
             // After a successful write, the settings are read back twice and both copies go to the
             // store.
-            var buffer = _reader.ReadSettings<devSettings_t>((byte)12);
-            var buffer1 = _reader.ReadSettings<devSettings_t>((byte)12);
-            _store.UpdateDevSettings(buffer, buffer1);
+            var dev = _reader.ReadSettings<devSettings_t>(12);
+            var comm = _reader.ReadSettings<devSettings_t>(12);
+            _store.UpdateDevSettings(dev, comm);
             
             UpdateInitialProperty();
         }
@@ -86,7 +86,7 @@ public partial class SettingsBase
     
     private (bool, int) IsSendStructSuccessfully()
     {
-        var buffer = BoardEntitiesHandlerHelper.Serialize(_store._settingsDev, (byte)12);
+        var buffer = BoardEntitiesHandlerHelper.Serialize(_store._settingsDev, 12);
         byte[] bufferHost;
         // Firmware below 16 gets the serialized block without its last 32 bytes, so a 100-byte
         // block sends its first 68.
