@@ -24,7 +24,7 @@ namespace RecoveryTools.Converts
                 return Visibility.Collapsed;
             }
 
-            var IsLocalFileDropPenod = (values[0] is bool b && b);
+            var isLocalFileDrop = (values[0] is bool b && b);
             // A non-int, such as null or UnsetValue, counts as 0, so it is treated like no device.
             int isDevicePresent = (values[1] is int i ? i : 0);
 
@@ -42,15 +42,15 @@ namespace RecoveryTools.Converts
 
                 case "ButtonClear":
                     // Кнопка видна, если устройство подключено
-                    return IsLocalFileDropPenod && isDevicePresent > 0 ? Visibility.Visible : Visibility.Hidden;
+                    return isLocalFileDrop && isDevicePresent > 0 ? Visibility.Visible : Visibility.Hidden;
 
                 case "AllowDrop":
                     // Drop запрещен, если устройство сейчас подключено
-                    return IsLocalFileDropPenod && isDevicePresent == 0;
+                    return isLocalFileDrop && isDevicePresent == 0;
 
                 case "AllowCursor":
 
-                    return IsLocalFileDropPenod && isDevicePresent == 0 ? Cursors.Hand : Cursors.Arrow; ;
+                    return isLocalFileDrop && isDevicePresent == 0 ? Cursors.Hand : Cursors.Arrow;
 
                 default:
                     // An unknown parameter yields a neutral value matching the requested target

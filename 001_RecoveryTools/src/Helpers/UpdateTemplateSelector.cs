@@ -15,9 +15,9 @@ public class UpdateTemplateSelector : DataTemplateSelector
 
     public override DataTemplate SelectTemplate(object item, DependencyObject container)
     {
-        if (item is SoftwareUpdateViewModel messageVm)
+        if (item is SoftwareUpdateViewModel viewModel)
         {
-            return messageVm.IsServer ? ServerTemplate : LocalTemplate;
+            return viewModel.IsServer ? ServerTemplate : LocalTemplate;
         }
 
         return base.SelectTemplate(item, container);

@@ -29,86 +29,85 @@ public class ContentSizeChanged
 }
 
     /// <summary>
-    /// arg2 is used as the font size, arg3 and arg4 as width and height; each control type takes
-    /// only the values it uses, and other types are ignored.
+    /// Each control type takes only the values it uses, and other types are ignored.
     /// </summary>
-    private void UpdateProperty(object arg1, double arg2, double arg3, double arg4)
+    private void UpdateProperty(object element, double fontSize, double width, double height)
 {
-    if (arg1 is TextBlock textBlock)
+    if (element is TextBlock textBlock)
     {
-        textBlock.FontSize = arg2;
+        textBlock.FontSize = fontSize;
     }
 
-    if (arg1 is System.Windows.Controls.Image image)
+    if (element is System.Windows.Controls.Image image)
     {
-        image.Width = arg3;
-        image.Height = arg4;
+        image.Width = width;
+        image.Height = height;
     }
 
-    if (arg1 is SymbolIcon symbolIcon)
+    if (element is SymbolIcon symbolIcon)
     {
-        symbolIcon.FontSize = arg2;
+        symbolIcon.FontSize = fontSize;
     }
 
-    if (arg1 is CheckBox checkBox)
+    if (element is CheckBox checkBox)
     {
-        checkBox.CustomMiddleFontSize = arg2;
-        checkBox.CustomWidthFontSize = arg3;
-        checkBox.CustomHeightFontSize = arg4;
+        checkBox.CustomMiddleFontSize = fontSize;
+        checkBox.CustomWidthFontSize = width;
+        checkBox.CustomHeightFontSize = height;
     }
 
-    if (arg1 is DynamicRadioButton radioButton)
+    if (element is DynamicRadioButton radioButton)
     {
-        radioButton.CustomDynamicRadioButtonFontSize = arg2;
-        radioButton.EllipseWidth = arg3;
-        radioButton.EllipseHeight = arg4;
+        radioButton.CustomDynamicRadioButtonFontSize = fontSize;
+        radioButton.EllipseWidth = width;
+        radioButton.EllipseHeight = height;
     }
 
-    if (arg1 is Button button)
+    if (element is Button button)
     {
-        button.Width = arg3;
-        button.Height = arg4;
+        button.Width = width;
+        button.Height = height;
     }
 
-    if (arg1 is TextBox textBox)
+    if (element is TextBox textBox)
     {
-        textBox.CustomMiddleFontSize = arg2;
+        textBox.CustomMiddleFontSize = fontSize;
     }
 
-    if (arg1 is ComboBox comboBox)
+    if (element is ComboBox comboBox)
     {
-        comboBox.CustomComboBoxFontSize = arg2;
+        comboBox.CustomComboBoxFontSize = fontSize;
     }
 
-    if (arg1 is PasswordBox passwordBox)
+    if (element is PasswordBox passwordBox)
     {
-        passwordBox.CustomMiddleFontSize = arg2;
+        passwordBox.CustomMiddleFontSize = fontSize;
     }
 
-    if (arg1 is ProgressBar progressBar)
+    if (element is ProgressBar progressBar)
     {
-        progressBar.Height = arg2;
+        progressBar.Height = fontSize;
     }
 
-    // Navigation fonts are scaled from arg2: with arg2 = 10, icon and default get 12, middle and
-    // min 10, max 14, and the breadcrumb 16.
-    if (arg1 is NavigationView navigationView)
+    // Navigation fonts are scaled from fontSize: with fontSize = 10, icon and default get 12,
+    // middle and min 10, max 14, and the breadcrumb 16.
+    if (element is NavigationView navigationView)
     {
-        navigationView.CustomFontSizeIcon = arg2*1.2;
-        navigationView.CustomFontSizeDefault = arg2*1.2;
-        navigationView.CustomFontSizeMiddle = arg2;
-        navigationView.CustomFontSizeMin = arg2;
-        navigationView.CustomFontSizeMax = arg2*1.4;
-        (((navigationView.Header as System.Windows.Controls.ContentControl)?.Content as BreadcrumbBar)!).CustomFontSize = arg2*1.6;
+        navigationView.CustomFontSizeIcon = fontSize*1.2;
+        navigationView.CustomFontSizeDefault = fontSize*1.2;
+        navigationView.CustomFontSizeMiddle = fontSize;
+        navigationView.CustomFontSizeMin = fontSize;
+        navigationView.CustomFontSizeMax = fontSize*1.4;
+        (((navigationView.Header as System.Windows.Controls.ContentControl)?.Content as BreadcrumbBar)!).CustomFontSize = fontSize*1.6;
     }
 
-    // Font size is derived from the width here, not from arg2: a width of 50 gives 40.
-    if (arg1 is Wpf.Ui.Controls.ToggleSwitch toggleSwitch)
+    // Font size is derived from the width here, not from fontSize: a width of 50 gives 40.
+    if (element is Wpf.Ui.Controls.ToggleSwitch toggleSwitch)
     {
-        toggleSwitch.CustomFontSize = arg3/1.25;
-        toggleSwitch.CustomWidth = arg3;
-        toggleSwitch.CustomHeight = arg4;
-        toggleSwitch.CustomInclude = arg2;
+        toggleSwitch.CustomFontSize = width/1.25;
+        toggleSwitch.CustomWidth = width;
+        toggleSwitch.CustomHeight = height;
+        toggleSwitch.CustomInclude = fontSize;
     }
 }
 }

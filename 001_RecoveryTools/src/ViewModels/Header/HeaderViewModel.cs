@@ -79,24 +79,24 @@ namespace RecoveryTools.ViewModels.Header
 
             DevState.BoardVer = ver;
 
-            if (_board.GetBoard() is M3CityInfo info)
+            if (_board.GetBoard() is M3CityInfo m3City)
             {
                 BoardName = "M3 City 2L";
-                Revision = info.Revision;
-                BoardType = info.GetBoardType();
-                IdProcessor = info.CPU_Id;
+                Revision = m3City.Revision;
+                BoardType = m3City.GetBoardType();
+                IdProcessor = m3City.CPU_Id;
                 // Eight uppercase hex digits, zero-padded, of the CRC-32/ISO-HDLC of the processor
                 // ID string.
                 IdProcessorCrc = $"{CRCHelper.ComputeCrc32IsoHdlc(IdProcessor):X8}";
                 UrlBootloader = "https://downloads.example/download/M3_City2/changelog.txt";
                 UrlFirmware = "https://downloads.example/download/M3_City2/changelog.txt";
             }
-            else if (_board.GetBoard() is AtlasInfo info1)
+            else if (_board.GetBoard() is AtlasInfo atlas)
             {
                 BoardName = "Atlas";
-                Revision = info1.Revision;
-                BoardType = info1.GetBoardType();
-                IdProcessor = info1.CPU_Id;
+                Revision = atlas.Revision;
+                BoardType = atlas.GetBoardType();
+                IdProcessor = atlas.CPU_Id;
                 IdProcessorCrc = $"{CRCHelper.ComputeCrc32IsoHdlc(IdProcessor):X8}";
                 UrlBootloader = "https://downloads.example/download/Atlas/changelog.txt";
                 UrlFirmware = "https://downloads.example/download/Atlas/changelog.txt";

@@ -90,13 +90,13 @@ public partial class BoxSettingsControl
     /// <summary>
     /// Property for text
     /// </summary>
-    public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
+    public static readonly DependencyProperty TextSettingsProperty = DependencyProperty.Register(
         nameof(TextSettings), typeof(string), typeof(BoxSettingsControl), new PropertyMetadata("Поле"));
 
     public string TextSettings
     {
-        get => (string)GetValue(TextProperty);
-        set => SetValue(TextProperty, value);
+        get => (string)GetValue(TextSettingsProperty);
+        set => SetValue(TextSettingsProperty, value);
     }
 
     /// <summary>

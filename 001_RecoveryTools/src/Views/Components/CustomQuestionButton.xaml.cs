@@ -15,19 +15,19 @@ public partial class CustomQuestionButton : UserControl
     /// <summary>
     /// Bubbles, so any ancestor can handle CustomClick without a reference to the button.
     /// </summary>
-    public static readonly RoutedEvent CustomClickProperty =
+    public static readonly RoutedEvent CustomClickEvent =
         EventManager.RegisterRoutedEvent("CustomClick", RoutingStrategy.Bubble, typeof(RoutedEventHandler),
             typeof(CustomQuestionButton));
     
     public event RoutedEventHandler CustomClick
     {
-        add => AddHandler(CustomClickProperty, value);
-        remove => RemoveHandler(CustomClickProperty, value);
+        add => AddHandler(CustomClickEvent, value);
+        remove => RemoveHandler(CustomClickEvent, value);
     }
 
     protected void RaiseCustomClick()
     {
-        var newEventArgs = new RoutedEventArgs(CustomClickProperty);
+        var newEventArgs = new RoutedEventArgs(CustomClickEvent);
         RaiseEvent(newEventArgs);
     }
 

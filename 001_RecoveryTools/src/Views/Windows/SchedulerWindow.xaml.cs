@@ -23,7 +23,7 @@ public partial class SchedulerWindow
 
         Closing += SchedulerWindow_Closing;
         Loaded += SchedulerWindow_Loaded;
-        Unloaded += TimeSettingsPage_Unloaded;
+        Unloaded += SchedulerWindow_Unloaded;
         TimeSpanDockPanel.ButtonOffset = -20;
         TimeSpanDockPanel.Offset = 25;
     }
@@ -129,7 +129,7 @@ public partial class SchedulerWindow
         _window.LocationChanged += Window_Location_Changed;
     }
 
-    private void TimeSettingsPage_Unloaded(object sender, RoutedEventArgs e)
+    private void SchedulerWindow_Unloaded(object sender, RoutedEventArgs e)
     {
         if (_window == null)
         {

@@ -38,13 +38,13 @@ namespace RecoveryTools.ViewModels.Pages.UpdateBoardProgress
             IsOpen = false;
         }
 
-        private string GetTitle(byte command)
+        private string GetTitle(byte step)
         {
             string value;
             
             // Codes 0 to 3 map to steps 1 to 4 and 4 to completion; any other code shows an error
             // title.
-            switch(command)
+            switch(step)
             {
                 case 0:
                 value = "Шаг 1";
