@@ -154,8 +154,7 @@ public partial class MainWindow : FluentWindow, INavigationWindow, IObserver
 
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    EventHandler? handler = null;
-                    handler = (_, _) =>
+                    EventHandler handler = (_, _) =>
                     {
                         tcs.TrySetResult();
                     };
