@@ -183,11 +183,11 @@ namespace RecoveryTools.Core.Services
                 // The lower bound is exclusive and the upper inclusive.
                 if (fileLength > minFileLength && fileLength <= maxFileLength)
                 {
-                    int md5Result = ReadMD5(address, (int)(fileLength - md5offset), out byte[] buff1);
-                    int tailResult = ReadData(address + (int)(fileLength - md5size), md5size, out byte[] buff2);
-                    if (md5Result == 0 && tailResult == 0 && buff1.SequenceEqual(buff2))
+                    int md5Result = ReadMD5(address, (int)(fileLength - md5offset), out byte[] computedMd5);
+                    int tailResult = ReadData(address + (int)(fileLength - md5size), md5size, out byte[] storedMd5);
+                    if (md5Result == 0 && tailResult == 0 && computedMd5.SequenceEqual(storedMd5))
                     {
-                        fileMd5 = BitConverter.ToString(buff2).Replace("-", "").ToLower();
+                        fileMd5 = BitConverter.ToString(storedMd5).Replace("-", "").ToLower();
                         version = ExtractValue.GetShortValue(buff, shortnameOffset);
                         return true;
                     }

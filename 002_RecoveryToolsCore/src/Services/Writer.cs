@@ -29,11 +29,11 @@ public class Writer : IWriter
         {
             int chunkSize = length > MAX_CHUNK_SIZE ? MAX_CHUNK_SIZE : length;
 
-            byte[] buf1 =
+            byte[] packet =
                 BuildPacketHelper.BuildWritePacket(address, chunkSize, data, chunkOffset, PACKET_SIZE, MAX_CHUNK_SIZE);
             try
             {
-                byte[] outBuff = _hidSharp.SendPacketAsync(buf1, 8000);
+                byte[] outBuff = _hidSharp.SendPacketAsync(packet, 8000);
                 if(outBuff.Length == 0)
                     return -1;
                 if (outBuff[0] == 0x08 && outBuff[1] == 0x00)
